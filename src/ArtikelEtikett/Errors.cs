@@ -1,0 +1,7 @@
+namespace ArtikelEtikett
+{
+    public class Errors
+    {
+        public static readonly string SQLExportNoQueryDefined = "Ingen fråga är definierad ";
+    }
+}

@@ -1,0 +1,9 @@
+#pragma warning disable 1591
+
+namespace ArtikelEtikett.net.belnolio.external {
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.8.3752.0")]
+    public delegate void getClientVersionInfoCompletedEventHandler(object sender, getClientVersionInfoCompletedEventArgs e);
+}
+
+#pragma warning restore 1591
