@@ -175,6 +175,11 @@ namespace ArtikelEtikett {
 		public static AdkUtils AdkDataBase { get => adkdatabase; set => adkdatabase = value; }
 
 		/// <summary>
+		/// The package head index: the heads of an order, searched by the order number (field 11).
+		/// </summary>
+		public static readonly AdkNet4Wrapper.Api.ADK_SORT_ORDER KollihuvudIndexSpec = AdkNet4Wrapper.Api.ADK_SORT_ORDER.ADKSORT_KOLLIHUVUD_ORDER;
+
+		/// <summary>
 		/// function for reinitiate adk connection
 		/// </summary>
 		public static void CheckAndConnectAdk(string companypath)

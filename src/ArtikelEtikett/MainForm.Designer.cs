@@ -166,6 +166,7 @@ namespace ArtikelEtikett
             this.startväxlarToolStripMenuItem.Name = "startväxlarToolStripMenuItem";
             this.startväxlarToolStripMenuItem.Size = new System.Drawing.Size(201, 22);
             this.startväxlarToolStripMenuItem.Text = "Startväxlar";
+            this.startväxlarToolStripMenuItem.Click += new System.EventHandler(this.AppParamsToolStripMenuItem_Click);
             // 
             // letaEfterUppdateringarToolStripMenuItem
             // 
@@ -214,6 +215,7 @@ namespace ArtikelEtikett
             this.dockPanel.Name = "dockPanel";
             this.dockPanel.Size = new System.Drawing.Size(684, 709);
             this.dockPanel.TabIndex = 47;
+            this.dockPanel.Theme = new ArtikelEtikett.Stubs.PlainDockTheme();
             // 
             // timer1
             // 
@@ -222,6 +224,7 @@ namespace ArtikelEtikett
             // 
             // TrayIcon
             // 
+            this.TrayIcon.ContextMenuStrip = this.TrayIconMenuStrip;
             this.TrayIcon.Text = "TrayIcon";
             this.TrayIcon.Visible = true;
             // 
@@ -273,6 +276,7 @@ namespace ArtikelEtikett
             this.Controls.Add(this.dockPanel);
             this.Controls.Add(this.menuStrip1);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+            this.IsMdiContainer = true;
             this.Name = "MainForm";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "ArtikelEtikett";

@@ -91,9 +91,8 @@ namespace ArtikelEtikett
 
             UpdateController.Instance.OnDownloadProgress += new EventHandler<DownloadProgressInfoArgs>(
                 (s, ei) => {
-                    this.TrayIcon.Text = string.Format(
-                        StringTruncateHelper.Truncate( "Hämtar uppdatering {0} ({1})", 63),
-                        ei.CurrentFile, ei.NiceBytesDownloaded);
+                    this.TrayIcon.Text = StringTruncateHelper.Truncate(string.Format("Hämtar uppdatering {0} ({1})",
+                        ei.CurrentFile, ei.NiceBytesDownloaded), 63);
                     System.Windows.Forms.Application.DoEvents();
                 }
             );
@@ -299,6 +298,8 @@ namespace ArtikelEtikett
                         {
                             param.VismaPath = Globals.Instance.Settings.CompanyPath;
                         }
+                        FormStorage.AppForm.CompanyPath = param.VismaPath;
+                        FormStorage.AppForm.PrinterName = param.PrinterName;
 
                         switch (param.Document)
                         {

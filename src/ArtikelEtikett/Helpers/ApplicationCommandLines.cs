@@ -122,7 +122,7 @@ namespace ArtikelEtikett.Helpers
         public static ApplicationCommandLines Parse(string[] args)
         {
             // hämta parametrar från basklassen         
-            ApplicationCommandLines cmdLine = new ApplicationCommandLines(BELNOLIO.Application.CommandLineParams.Parse(args));
+            ApplicationCommandLines cmdLine = new ApplicationCommandLines(BELNOLIO.Application.CommandLineParams.Parse(args) ?? new BELNOLIO.Application.CommandLineParams());
 
             // loopa genom alla kommandoradsparametrar
             for (int i = 1; i < args.Length; i++)

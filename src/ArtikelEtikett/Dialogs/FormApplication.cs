@@ -1,0 +1,282 @@
+using ArtikelEtikett.Controllers;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using WeifenLuo.WinFormsUI.Docking;
+
+namespace ArtikelEtikett.Dialogs
+{
+    /// <summary>
+    /// Programfönstret: en grupp för varje utskrift, samma metoder som kommandoraden anropar.
+    /// </summary>
+    public partial class FormApplication : DockContent
+    {
+        private string connectedcompany = string.Empty;
+
+        public FormApplication()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Företaget (/vismapath) som utskriften ansluter till; tomt betyder inställningarnas företag.
+        /// </summary>
+        public string CompanyPath { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Skrivaren (/printer); tomt betyder inställningarnas skrivare.
+        /// </summary>
+        public string PrinterName { get; set; } = string.Empty;
+
+        public void ToggleGroupVisibility()
+        {
+            bool valid = Globals.Lizard.IsValid;
+
+            foreach (GroupBox group in new GroupBox[] { orderGroupBox, dispatchNoteGroupBox, ssccGroupBox, manualDeliveryInGroupBox, inkFsGroupBox })
+            {
+                group.Visible = valid;
+            }
+            notRegisteredLabel.Visible = !valid;
+        }
+
+        public bool PrintOrderLabel(List<string> docNos)
+        {
+            LogController.Instance.StartLog();
+            try
+            {
+                ConnectCompany();
+                ArticleController.Instance.MakeOpen();
+                PriceListController.Instance.MakeOpen();
+                OrderController.Instance.MakeOpen();
+
+                if (docNos.Count == 1)
+                {
+                    OrderController.Instance.GetObject(docNos[0]);
+                }
+                else
+                {
+                    foreach (string docNo in docNos)
+                    {
+                        OrderController.Instance.GetObjectForMultipleOrderRows(docNo);
+                    }
+                }
+
+                OrderController.Instance.CreateWorkDataSet();
+                OrderController.Instance.ApplyTemplate(Globals.Instance.Settings.OrderTemplates[0]);
+
+                List<Dict> records = docNos.Count == 1
+                    ? OrderController.Instance.GetFlatObjects(docNos[0], string.Empty)
+                    : OrderController.Instance.GetFlatObjectsMultipleOrders(docNos, string.Empty);
+
+                foreach (Dict record in records)
+                {
+                    // The order row's own label columns win over the article's.
+                    Dict article = new Dict();
+                    ArticleController.Instance.GetFlatObject(record["OrderRow_Artnr"].ToString(), ref article);
+                    foreach (KeyValuePair<string, object> field in article.Where(f => !record.ContainsKey(f.Key)))
+                    {
+                        record.Add(field.Key, field.Value);
+                    }
+                }
+
+                return Print(Globals.DefaultLabelFiles.Order, records);
+            }
+            catch (Exception ex)
+            {
+                LogController.Instance.ItemError(string.Format("PrintOrderLabel(): {0}", ex.Message), ex);
+                return false;
+            }
+            finally
+            {
+                CloseControllers(OrderController.Instance, PriceListController.Instance, ArticleController.Instance);
+            }
+        }
+
+        public bool PrintDispatchNote(string docNo)
+        {
+            LogController.Instance.StartLog();
+            try
+            {
+                ConnectCompany();
+                ArticleController.Instance.MakeOpen();
+                FoljesedelController.Instance.MakeOpen();
+                FoljesedelController.Instance.GetObject(docNo);
+                FoljesedelController.Instance.CreateWorkDataSet();
+
+                return Print(Globals.DefaultLabelFiles.Articles, FoljesedelController.Instance.GetFlatObjects(docNo, string.Empty));
+            }
+            catch (Exception ex)
+            {
+                LogController.Instance.ItemError(string.Format("PrintDispatchNote(): {0}", ex.Message), ex);
+                return false;
+            }
+            finally
+            {
+                CloseControllers(FoljesedelController.Instance, ArticleController.Instance);
+            }
+        }
+
+        public bool PrintSCCLabel(string docNo)
+        {
+            LogController.Instance.StartLog();
+            try
+            {
+                ConnectCompany();
+                ArticleController.Instance.MakeOpen();
+                SSCCController.Instance.MakeOpen();
+                SSCCController.Instance.GetObject(docNo);
+                SSCCController.Instance.CreateWorkDataSet();
+
+                return Print(Globals.DefaultLabelFiles.SSCC, SSCCController.Instance.GetFlatObjects(docNo, string.Empty));
+            }
+            catch (Exception ex)
+            {
+                LogController.Instance.ItemError(string.Format("PrintSCCLabel(): {0}", ex.Message), ex);
+                return false;
+            }
+            finally
+            {
+                CloseControllers(SSCCController.Instance, ArticleController.Instance);
+            }
+        }
+
+        public bool PrintLagerSystemManualDeliveryIn(string docNo)
+        {
+            LogController.Instance.StartLog();
+            try
+            {
+                if (!LagersystemManualDeliveryInController.Instance.GetData(docNo))
+                {
+                    throw new Exception(string.Format("Ingen träff för inleverans {0}", docNo));
+                }
+
+                ConnectCompany();
+                ArticleController.Instance.MakeOpen();
+                PriceListController.Instance.MakeOpen();
+
+                List<string> articles = LagersystemManualDeliveryInController.Instance.GetDistinctArticles().ToList();
+                ArticleController.Instance.SearchAdminForArticles_From_To(articles);
+
+                return Print(Globals.DefaultLabelFiles.Articles, ArticleController.Instance.GetFlatFromList(articles));
+            }
+            catch (Exception ex)
+            {
+                LogController.Instance.ItemError(string.Format("PrintLagerSystemManualDeliveryIn(): {0}", ex.Message), ex);
+                return false;
+            }
+            finally
+            {
+                CloseControllers(PriceListController.Instance, ArticleController.Instance);
+            }
+        }
+
+        public bool PrintLagerSystemInkFs(string docNo)
+        {
+            LogController.Instance.StartLog();
+            try
+            {
+                if (!LagerSystemFSController.Instance.GetData(docNo))
+                {
+                    throw new Exception(string.Format("Ingen träff för följesedel {0}", docNo));
+                }
+
+                return Print(Globals.DefaultLabelFiles.Articles, LagerSystemFSController.Instance.GetFlatObjectsFromDataTable());
+            }
+            catch (Exception ex)
+            {
+                LogController.Instance.ItemError(string.Format("PrintLagerSystemInkFs(): {0}", ex.Message), ex);
+                return false;
+            }
+            finally
+            {
+                LogController.Instance.EndLog();
+            }
+        }
+
+        /// <summary>
+        /// Byter anslutning när utskriften gäller ett annat företag än det som är anslutet.
+        /// </summary>
+        private void ConnectCompany()
+        {
+            string companypath = CompanyPath == string.Empty ? Globals.Instance.Settings.CompanyPath : CompanyPath;
+
+            if (companypath != connectedcompany)
+            {
+                Globals.CloseVismaConnection();
+            }
+            Globals.CheckAndConnectAdk(companypath);
+            connectedcompany = companypath;
+        }
+
+        private bool Print(Globals.DefaultLabelFiles label, List<Dict> records)
+        {
+            return BartenderController.Instance.Print(Globals.GetDefaultLabelFile(label), records, PrinterName);
+        }
+
+        private static void CloseControllers(params Interfaces.IAdkDataSetHelper[] controllers)
+        {
+            foreach (Interfaces.IAdkDataSetHelper controller in controllers)
+            {
+                try
+                {
+                    controller.Close();
+                }
+                catch (Exception ex)
+                {
+                    LogController.Instance.AddEventDebug("Close", ex.Message);
+                }
+            }
+            LogController.Instance.EndLog();
+        }
+
+        private static List<string> GetNumbers(TextBox textbox)
+        {
+            return textbox.Text.Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+        }
+
+        /// <summary>
+        /// Utskrift från fönstret använder inställningarnas företag och skrivare.
+        /// </summary>
+        private void UseSettings()
+        {
+            CompanyPath = string.Empty;
+            PrinterName = string.Empty;
+        }
+
+        private void printOrderButton_Click(object sender, EventArgs e)
+        {
+            UseSettings();
+            PrintOrderLabel(GetNumbers(orderNumbersTextBox));
+        }
+
+        private void printDispatchNoteButton_Click(object sender, EventArgs e)
+        {
+            UseSettings();
+            PrintDispatchNote(dispatchNoteTextBox.Text.Trim());
+        }
+
+        private void printSsccButton_Click(object sender, EventArgs e)
+        {
+            UseSettings();
+            PrintSCCLabel(ssccTextBox.Text.Trim());
+        }
+
+        private void printManualDeliveryInButton_Click(object sender, EventArgs e)
+        {
+            UseSettings();
+            PrintLagerSystemManualDeliveryIn(manualDeliveryInTextBox.Text.Trim());
+        }
+
+        private void printInkFsButton_Click(object sender, EventArgs e)
+        {
+            UseSettings();
+            PrintLagerSystemInkFs(inkFsTextBox.Text.Trim());
+        }
+
+        private void FormApplication_Load(object sender, EventArgs e)
+        {
+            ToggleGroupVisibility();
+        }
+    }
+}

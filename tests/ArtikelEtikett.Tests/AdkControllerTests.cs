@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using ArtikelEtikett.Controllers;
+using ArtikelEtikett.Models;
+using Xunit;
+
+namespace ArtikelEtikett.Tests
+{
+    /// <summary>
+    /// The print jobs' reads from Visma (the AdkNet4Wrapper stand-in) on a copy of the sample company,
+    /// connected through Globals.CheckAndConnectAdk like the program.
+    /// </summary>
+    [Collection("Global")]
+    public class AdkControllerTests : IDisposable
+    {
+        private readonly string company = Path.Combine(Path.GetTempPath(), "AdkControllerTests_" + Guid.NewGuid().ToString("N"));
+        private readonly List<string> messages = new List<string>();
+
+        public AdkControllerTests()
+        {
+            Directory.CreateDirectory(company);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleCompany")))
+            {
+                File.Copy(file, Path.Combine(company, Path.GetFileName(file)));
+            }
+
+            Globals.Instance.Load();
+            Globals.CloseVismaConnection();
+            Globals.CheckAndConnectAdk(company);
+            ArticleController.Instance.MakeOpen();
+            LogController.Instance.OnNewMessage += messages.Add;
+        }
+
+        public void Dispose()
+        {
+            LogController.Instance.OnNewMessage -= messages.Add;
+            Globals.CloseVismaConnection();
+            Directory.Delete(company, true);
+        }
+
+        [Fact]
+        public void Order_TemplateWithPendingRows_OneRecordPerLabelledArticle()
+        {
+            OrderController order = OrderController.Instance;
+            order.MakeOpen();
+            order.GetObject("1001");
+            order.CreateWorkDataSet();
+            // SKRUV-5 gets no label of its own but rides along on the row before it; the text row
+            // ends that chain, and BEN-10 after STOL-20 gets its own label.
+            order.ApplyTemplate(new OrderTemplateModel
+            {
+                FilterMode = OrderTemplateModel.OrderTemplateFilterMode.Exclusive,
+                Filter = { new FilterItem { Artnr = "skruv-5" } },
+                IncludesPendingRows = true
+            });
+
+            List<Dict> records = order.GetFlatObjects("1001", string.Empty);
+
+            Assert.Equal(new object[] { "BORD-100", "STOL-20", "BEN-10" }, records.Select(r => r["OrderRow_ARTNR"]));
+            Assert.Equal("SKRUV-5", records[0]["OrderRow_Next1Artnr"]);
+            Assert.Equal("2", records[0]["OrderRow_Next1Antal1"]);
+            Assert.Equal(string.Empty, records[1]["OrderRow_Next1Artnr"]);
+            Assert.Equal("1001", records[0]["OrderRow_ChildKey"]);
+            Assert.Equal("1", records[0]["NumLabels"]);
+            // Delivery 2025-12-29 is the Monday of week 1.
+            Assert.Equal("1", records[0]["Order_info_delivery_week"]);
+            Assert.Equal("1", records[0]["Order_info_delivery_day_of_week"]);
+        }
+
+        [Fact]
+        public void Order_NotThere_LogsNoHitAndGivesNoRecords()
+        {
+            OrderController order = OrderController.Instance;
+            order.MakeOpen();
+            order.GetObject("9999");
+            order.CreateWorkDataSet();
+
+            Assert.Contains("Fel Ingen träff för order", messages);
+            Assert.Empty(order.GetFlatObjects("9999", string.Empty));
+        }
+
+        [Fact]
+        public void DeliveryNote_GivesOneRecordPerRow()
+        {
+            FoljesedelController fs = FoljesedelController.Instance;
+            fs.MakeOpen();
+            fs.GetObject("2001");
+            fs.CreateWorkDataSet();
+
+            List<Dict> records = fs.GetFlatObjects("2001", string.Empty);
+            fs.Close();
+
+            Assert.Equal(new object[] { "STOL-20", string.Empty, "BORD-100" }, records.Select(r => r["FSRow_ARTNR"]));
+            Assert.All(records, r => Assert.Equal("1002", r["FS_ORDERNR"]));
+        }
+
+        [Fact]
+        public void SSCC_OnlyHeadsWithoutValidCode_GetNewOnes_WrittenBack()
+        {
+            Globals.Instance.Settings.GS1CompanyPrefix = "7350053";
+            Globals.Instance.Settings.ReplaceSSCCIfIncorrectLength = true;
+            string db = Globals.Instance.GetSSCCIDSqliteFile();
+            string backup = db + ".testbackup";
+            bool existed = File.Exists(db);
+            if (existed) File.Copy(db, backup, true);
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(db));
+                File.Delete(db);
+                using (var connection = new SQLiteConnection("Data Source=" + db))
+                {
+                    connection.Open();
+                    var command = connection.CreateCommand();
+                    command.CommandText = "CREATE TABLE SSCCID (LastID INTEGER, IDStart INTEGER, IDStop INTEGER); INSERT INTO SSCCID VALUES (99, 100, 999999);";
+                    command.ExecuteNonQuery();
+                }
+
+                string first = new SSCCModel(7350053, 100).GetWithoutAIWithControl();
+                string second = new SSCCModel(7350053, 101).GetWithoutAIWithControl();
+                // Package 1 has no SSCC, 2 a valid one, 3 one digit short; each head's rows are one record.
+                var expected = new[] { first, first, "073500530000000056", second };
+
+                Assert.Equal(expected, PackageRecords().Select(r => r["KolliHuvud_SSCC"]));
+                // Written back to Visma: a second read hands out no new numbers.
+                Assert.Equal(expected, PackageRecords().Select(r => r["KolliHuvud_SSCC"]));
+                Assert.Contains(first, File.ReadAllText(Path.Combine(company, "Kollihuvud.tsv")));
+            }
+            finally
+            {
+                SQLiteConnection.ClearAllPools();
+                File.Delete(db);
+                if (existed) File.Move(backup, db);
+                Globals.Instance.Load();
+            }
+        }
+
+        private static List<Dict> PackageRecords()
+        {
+            SSCCController sscc = SSCCController.Instance;
+            sscc.MakeOpen();
+            sscc.GetObject("1001");
+            sscc.CreateWorkDataSet();
+            List<Dict> records = sscc.GetFlatObjects("1001", string.Empty);
+            sscc.Close();
+            return records;
+        }
+
+        [Fact]
+        public void PriceLists_BasePriceAndQuantityBreaks()
+        {
+            Globals.Instance.Settings.ExportedPriceLists.Add(new ExportedPriceListModel { Code = "KUND", Exported = true });
+            Globals.Instance.Settings.ExportedPriceLists.Add(new ExportedPriceListModel { Code = "ATERF", CustomName = "Handlare", Exported = true });
+            PriceListController.Instance.MakeOpen();
+            ArticleController.Instance.IncludePrices = true;
+            try
+            {
+                ArticleController.Instance.GetObject("BORD-100");
+                var record = new Dict();
+                ArticleController.Instance.GetFlatObject("BORD-100", ref record);
+
+                Assert.Equal("Matbord ek 100 cm", record["Article_BENAEMN"]);
+                Assert.Equal("Kundpris", record["Prislista_KUND_NAMN"]);
+                Assert.Equal(4995.0, record["Prisrad_KUND_PRIS"]);
+                Assert.Equal(5.0, record["Staffling_1_KUND_Antal"]);
+                Assert.Equal(4695.0, record["Staffling_1_KUND_Pris"]);
+                Assert.Equal(4495.0, record["Staffling_2_KUND_Pris"]);
+                Assert.Equal(DBNull.Value, record["Staffling_3_KUND_Pris"]);
+                Assert.Equal(3750.0, record["Prisrad_Handlare_PRIS"]);
+                Assert.Equal(DBNull.Value, record["Staffling_1_Handlare_Pris"]);
+            }
+            finally
+            {
+                ArticleController.Instance.IncludePrices = false;
+                Globals.Instance.Load();
+            }
+        }
+
+        [Fact]
+        public void Connect_CompanyFolderMissing_Fails()
+        {
+            Globals.CloseVismaConnection();
+            string missing = Path.Combine(company, "Saknas");
+
+            var ex = Assert.Throws<Exception>(() => Globals.CheckAndConnectAdk(missing));
+
+            Assert.Equal("Sökvägen till företaget saknas: " + missing, ex.Message);
+            Assert.Null(Globals.AdkDataBase);
+        }
+    }
+}
