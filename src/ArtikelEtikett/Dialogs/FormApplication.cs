@@ -73,7 +73,7 @@ namespace ArtikelEtikett.Dialogs
                 {
                     // The order row's own label columns win over the article's.
                     Dict article = new Dict();
-                    ArticleController.Instance.GetFlatObject(record["OrderRow_Artnr"].ToString(), ref article);
+                    ArticleController.Instance.GetFlatObject(record["OrderRow_ARTNR"].ToString(), ref article);
                     foreach (KeyValuePair<string, object> field in article.Where(f => !record.ContainsKey(f.Key)))
                     {
                         record.Add(field.Key, field.Value);
