@@ -398,6 +398,7 @@ namespace ArtikelEtikett
                     this.TrayIcon.BalloonTipIcon = ToolTipIcon.Info;
 
                     this.TrayIcon.Visible = true;
+                    this.TrayIcon.BalloonTipClicked -= new EventHandler(AppUpdateBalloonClicked);
                     this.TrayIcon.BalloonTipClicked += new EventHandler(AppUpdateBalloonClicked);
                     this.TrayIcon.ShowBalloonTip(BALLOON_TIP_TIMEOUT);
                 }

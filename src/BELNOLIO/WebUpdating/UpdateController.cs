@@ -80,7 +80,7 @@ namespace BELNOLIO.WebUpdating
 
         public string FoundVersion { get { return latestfoundversion; } }
 
-        public string[] FoundFiles { get; set; }
+        public string[] FoundFiles { get; set; } = new string[0];
 
         public event EventHandler<DownloadProgressInfoArgs> OnDownloadProgress;
 
