@@ -42,8 +42,7 @@ namespace ArtikelEtikett.Dialogs
 
         public bool PrintOrderLabel(List<string> docNos)
         {
-            LogController.Instance.StartLog();
-            try
+            return Run("PrintOrderLabel", () =>
             {
                 ConnectCompany();
                 ArticleController.Instance.MakeOpen();
@@ -81,22 +80,12 @@ namespace ArtikelEtikett.Dialogs
                 }
 
                 return Print(Globals.DefaultLabelFiles.Order, records);
-            }
-            catch (Exception ex)
-            {
-                LogController.Instance.ItemError(string.Format("PrintOrderLabel(): {0}", ex.Message), ex);
-                return false;
-            }
-            finally
-            {
-                CloseControllers(OrderController.Instance, PriceListController.Instance, ArticleController.Instance);
-            }
+            }, OrderController.Instance, PriceListController.Instance, ArticleController.Instance);
         }
 
         public bool PrintDispatchNote(string docNo)
         {
-            LogController.Instance.StartLog();
-            try
+            return Run("PrintDispatchNote", () =>
             {
                 ConnectCompany();
                 ArticleController.Instance.MakeOpen();
@@ -105,22 +94,12 @@ namespace ArtikelEtikett.Dialogs
                 FoljesedelController.Instance.CreateWorkDataSet();
 
                 return Print(Globals.DefaultLabelFiles.Articles, FoljesedelController.Instance.GetFlatObjects(docNo, string.Empty));
-            }
-            catch (Exception ex)
-            {
-                LogController.Instance.ItemError(string.Format("PrintDispatchNote(): {0}", ex.Message), ex);
-                return false;
-            }
-            finally
-            {
-                CloseControllers(FoljesedelController.Instance, ArticleController.Instance);
-            }
+            }, FoljesedelController.Instance, ArticleController.Instance);
         }
 
         public bool PrintSCCLabel(string docNo)
         {
-            LogController.Instance.StartLog();
-            try
+            return Run("PrintSCCLabel", () =>
             {
                 ConnectCompany();
                 ArticleController.Instance.MakeOpen();
@@ -129,22 +108,12 @@ namespace ArtikelEtikett.Dialogs
                 SSCCController.Instance.CreateWorkDataSet();
 
                 return Print(Globals.DefaultLabelFiles.SSCC, SSCCController.Instance.GetFlatObjects(docNo, string.Empty));
-            }
-            catch (Exception ex)
-            {
-                LogController.Instance.ItemError(string.Format("PrintSCCLabel(): {0}", ex.Message), ex);
-                return false;
-            }
-            finally
-            {
-                CloseControllers(SSCCController.Instance, ArticleController.Instance);
-            }
+            }, SSCCController.Instance, ArticleController.Instance);
         }
 
         public bool PrintLagerSystemManualDeliveryIn(string docNo)
         {
-            LogController.Instance.StartLog();
-            try
+            return Run("PrintLagerSystemManualDeliveryIn", () =>
             {
                 if (!LagersystemManualDeliveryInController.Instance.GetData(docNo))
                 {
@@ -159,22 +128,12 @@ namespace ArtikelEtikett.Dialogs
                 ArticleController.Instance.SearchAdminForArticles_From_To(articles);
 
                 return Print(Globals.DefaultLabelFiles.Articles, ArticleController.Instance.GetFlatFromList(articles));
-            }
-            catch (Exception ex)
-            {
-                LogController.Instance.ItemError(string.Format("PrintLagerSystemManualDeliveryIn(): {0}", ex.Message), ex);
-                return false;
-            }
-            finally
-            {
-                CloseControllers(PriceListController.Instance, ArticleController.Instance);
-            }
+            }, PriceListController.Instance, ArticleController.Instance);
         }
 
         public bool PrintLagerSystemInkFs(string docNo)
         {
-            LogController.Instance.StartLog();
-            try
+            return Run("PrintLagerSystemInkFs", () =>
             {
                 if (!LagerSystemFSController.Instance.GetData(docNo))
                 {
@@ -182,14 +141,37 @@ namespace ArtikelEtikett.Dialogs
                 }
 
                 return Print(Globals.DefaultLabelFiles.Articles, LagerSystemFSController.Instance.GetFlatObjectsFromDataTable());
+            });
+        }
+
+        /// <summary>
+        /// Kör en utskrift: fel loggas, och kontrollerna stängs efteråt.
+        /// </summary>
+        private static bool Run(string method, Func<bool> print, params Interfaces.IAdkDataSetHelper[] controllers)
+        {
+            LogController.Instance.StartLog();
+            try
+            {
+                return print();
             }
             catch (Exception ex)
             {
-                LogController.Instance.ItemError(string.Format("PrintLagerSystemInkFs(): {0}", ex.Message), ex);
+                LogController.Instance.ItemError(string.Format("{0}(): {1}", method, ex.Message), ex);
                 return false;
             }
             finally
             {
+                foreach (Interfaces.IAdkDataSetHelper controller in controllers)
+                {
+                    try
+                    {
+                        controller.Close();
+                    }
+                    catch (Exception ex)
+                    {
+                        LogController.Instance.AddEventDebug("Close", ex.Message);
+                    }
+                }
                 LogController.Instance.EndLog();
             }
         }
@@ -212,22 +194,6 @@ namespace ArtikelEtikett.Dialogs
         private bool Print(Globals.DefaultLabelFiles label, List<Dict> records)
         {
             return BartenderController.Instance.Print(Globals.GetDefaultLabelFile(label), records, PrinterName);
-        }
-
-        private static void CloseControllers(params Interfaces.IAdkDataSetHelper[] controllers)
-        {
-            foreach (Interfaces.IAdkDataSetHelper controller in controllers)
-            {
-                try
-                {
-                    controller.Close();
-                }
-                catch (Exception ex)
-                {
-                    LogController.Instance.AddEventDebug("Close", ex.Message);
-                }
-            }
-            LogController.Instance.EndLog();
         }
 
         private static List<string> GetNumbers(TextBox textbox)
