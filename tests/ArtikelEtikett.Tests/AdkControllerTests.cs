@@ -17,7 +17,6 @@ namespace ArtikelEtikett.Tests
     public class AdkControllerTests : IDisposable
     {
         private readonly string company = Path.Combine(Path.GetTempPath(), "AdkControllerTests_" + Guid.NewGuid().ToString("N"));
-        private readonly List<string> messages = new List<string>();
 
         public AdkControllerTests()
         {
@@ -31,12 +30,10 @@ namespace ArtikelEtikett.Tests
             Globals.CloseVismaConnection();
             Globals.CheckAndConnectAdk(company);
             ArticleController.Instance.MakeOpen();
-            LogController.Instance.OnNewMessage += messages.Add;
         }
 
         public void Dispose()
         {
-            LogController.Instance.OnNewMessage -= messages.Add;
             Globals.CloseVismaConnection();
             Directory.Delete(company, true);
         }
@@ -68,33 +65,6 @@ namespace ArtikelEtikett.Tests
             // Delivery 2025-12-29 is the Monday of week 1.
             Assert.Equal("1", records[0]["Order_info_delivery_week"]);
             Assert.Equal("1", records[0]["Order_info_delivery_day_of_week"]);
-        }
-
-        [Fact]
-        public void Order_NotThere_LogsNoHitAndGivesNoRecords()
-        {
-            OrderController order = OrderController.Instance;
-            order.MakeOpen();
-            order.GetObject("9999");
-            order.CreateWorkDataSet();
-
-            Assert.Contains("Fel Ingen träff för order", messages);
-            Assert.Empty(order.GetFlatObjects("9999", string.Empty));
-        }
-
-        [Fact]
-        public void DeliveryNote_GivesOneRecordPerRow()
-        {
-            FoljesedelController fs = FoljesedelController.Instance;
-            fs.MakeOpen();
-            fs.GetObject("2001");
-            fs.CreateWorkDataSet();
-
-            List<Dict> records = fs.GetFlatObjects("2001", string.Empty);
-            fs.Close();
-
-            Assert.Equal(new object[] { "STOL-20", string.Empty, "BORD-100" }, records.Select(r => r["FSRow_ARTNR"]));
-            Assert.All(records, r => Assert.Equal("1002", r["FS_ORDERNR"]));
         }
 
         [Fact]

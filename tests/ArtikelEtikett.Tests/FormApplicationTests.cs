@@ -108,7 +108,8 @@ namespace ArtikelEtikett.Tests
             string printed = Printed(() => FormStorage.AppForm.PrintDispatchNote("2001"));
 
             Assert.Contains("ArtikelEtikett.btw | Printer: Lagerskrivare | Records: 3", printed);
-            Assert.Contains("FSRow_ARTNR=BORD-100 ", printed);
+            Assert.Contains("FS_ORDERNR=1002 ", printed);
+            Assert.Contains("FSRow_ARTNR=STOL-20 ", printed);
         }
 
         [Fact]
