@@ -84,8 +84,8 @@ namespace ArtikelEtikett.Tests
         [Fact]
         public void SSCC_HasGS1CheckDigitAnd18Digits()
         {
-            // The GS1 General Specifications' SSCC example.
-            Assert.Equal("376104250021234569", new SSCCModel(7610425, 2123456) { ExtensionDigit = 3 }.GetWithoutAIWithControl());
+            // The GS1 General Specifications' SSCC example (376104250021234569) with extension digit 0.
+            Assert.Equal("076104250021234568", new SSCCModel(7610425, 2123456).GetWithoutAIWithControl());
             Assert.Equal("073500530000000018", new SSCCModel(7350053, 1).GetWithoutAIWithControl());
         }
 

@@ -1,7 +1,7 @@
 namespace ArtikelEtikett.Models
 {
     /// <summary>
-    /// GS1 SSCC (Serial Shipping Container Code), 18 digits: extension digit, GS1 company prefix,
+    /// GS1 SSCC (Serial Shipping Container Code), 18 digits: extension digit (0), GS1 company prefix,
     /// serial reference (zero-padded to fill 17 digits) and a mod-10 check digit.
     /// For example prefix 7350053 and serial 1 give 0 7350053 000000001 and check digit 8.
     /// The prefix is a number, so a company prefix with leading zeros cannot be told apart here.
@@ -18,17 +18,12 @@ namespace ArtikelEtikett.Models
         }
 
         /// <summary>
-        /// Utökningssiffra (0-9), 0 om inget annat anges
-        /// </summary>
-        public int ExtensionDigit { get; set; } = 0;
-
-        /// <summary>
         /// The 18 digits without the application identifier (00).
         /// </summary>
         public string GetWithoutAIWithControl()
         {
             string prefix = companyPrefix.ToString();
-            string code = ExtensionDigit.ToString() + prefix + serial.ToString().PadLeft(16 - prefix.Length, '0');
+            string code = "0" + prefix + serial.ToString().PadLeft(16 - prefix.Length, '0');
             return code + CheckDigit(code);
         }
 
