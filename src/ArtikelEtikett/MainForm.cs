@@ -333,6 +333,7 @@ namespace ArtikelEtikett
                         }
                         return;
                     }
+                    timer1.Enabled = true;
                 }
                 finally
                 {

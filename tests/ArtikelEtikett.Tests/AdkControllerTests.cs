@@ -119,36 +119,6 @@ namespace ArtikelEtikett.Tests
         }
 
         [Fact]
-        public void PriceLists_BasePriceAndQuantityBreaks()
-        {
-            Globals.Instance.Settings.ExportedPriceLists.Add(new ExportedPriceListModel { Code = "KUND", Exported = true });
-            Globals.Instance.Settings.ExportedPriceLists.Add(new ExportedPriceListModel { Code = "ATERF", CustomName = "Handlare", Exported = true });
-            PriceListController.Instance.MakeOpen();
-            ArticleController.Instance.IncludePrices = true;
-            try
-            {
-                ArticleController.Instance.GetObject("BORD-100");
-                var record = new Dict();
-                ArticleController.Instance.GetFlatObject("BORD-100", ref record);
-
-                Assert.Equal("Matbord ek 100 cm", record["Article_BENAEMN"]);
-                Assert.Equal("Kundpris", record["Prislista_KUND_NAMN"]);
-                Assert.Equal(4995.0, record["Prisrad_KUND_PRIS"]);
-                Assert.Equal(5.0, record["Staffling_1_KUND_Antal"]);
-                Assert.Equal(4695.0, record["Staffling_1_KUND_Pris"]);
-                Assert.Equal(4495.0, record["Staffling_2_KUND_Pris"]);
-                Assert.Equal(DBNull.Value, record["Staffling_3_KUND_Pris"]);
-                Assert.Equal(3750.0, record["Prisrad_Handlare_PRIS"]);
-                Assert.Equal(DBNull.Value, record["Staffling_1_Handlare_Pris"]);
-            }
-            finally
-            {
-                ArticleController.Instance.IncludePrices = false;
-                Globals.Instance.Load();
-            }
-        }
-
-        [Fact]
         public void Connect_CompanyFolderMissing_Fails()
         {
             Globals.CloseVismaConnection();

@@ -92,6 +92,41 @@ namespace ArtikelEtikett.Tests
         }
 
         [Fact]
+        public void PrintOrderLabel_ExportedPriceLists_GiveNameBasePriceAndBreaks_PerArticle()
+        {
+            Globals.Instance.Settings.ExportedPriceLists.Add(new Models.ExportedPriceListModel { Code = "KUND", CustomName = "Kund", Exported = true });
+            Globals.Instance.Settings.ExportedPriceLists.Add(new Models.ExportedPriceListModel { Code = "ATERF", Exported = true });
+
+            List<Dictionary<string, string>> records = Records(Printed(() => FormStorage.AppForm.PrintOrderLabel(new List<string> { "1001" })));
+
+            Dictionary<string, string> bord = records.Single(r => r["OrderRow_ARTNR"] == "BORD-100");
+            Assert.Equal("Kundpris", bord["Prislista_Kund_NAMN"]);
+            Assert.Equal("4995", bord["Prisrad_Kund_PRIS"]);
+            Assert.Equal("5", bord["Staffling_1_Kund_Antal"]);
+            Assert.Equal("4695", bord["Staffling_1_Kund_Pris"]);
+            Assert.Equal("4495", bord["Staffling_2_Kund_Pris"]);
+            Assert.Equal(string.Empty, bord["Staffling_3_Kund_Pris"]);
+            // A list without a custom name goes by its code.
+            Assert.Equal("3750", bord["Prisrad_ATERF_PRIS"]);
+            Assert.Equal(string.Empty, bord["Staffling_1_ATERF_Pris"]);
+            // ATERF has no row for BEN-10: its price fields stay empty, the other list's are there.
+            Dictionary<string, string> ben = records.Single(r => r["OrderRow_ARTNR"] == "BEN-10");
+            Assert.Equal(string.Empty, ben["Prisrad_ATERF_PRIS"]);
+            Assert.Equal("395", ben["Prisrad_Kund_PRIS"]);
+        }
+
+        /// <summary>
+        /// The records of a print log entry, field by field.
+        /// </summary>
+        private static List<Dictionary<string, string>> Records(string printed)
+        {
+            return printed.Split('\n').Where(line => line.StartsWith("Record "))
+                .Select(line => line.Substring(line.IndexOf(": ") + 2).TrimEnd('\r').Split(new[] { " | " }, StringSplitOptions.None)
+                    .Select(pair => pair.Split(new[] { '=' }, 2)).ToDictionary(pair => pair[0], pair => pair[1]))
+                .ToList();
+        }
+
+        [Fact]
         public void PrintOrderLabel_OrderNotThere_LogsAndPrintsNothing()
         {
             string before = PrintLogText();
@@ -103,13 +138,19 @@ namespace ArtikelEtikett.Tests
         }
 
         [Fact]
-        public void PrintDispatchNote_PrintsEachRow()
+        public void PrintDispatchNote_PrintsEachRow_WithItsArticle()
         {
-            string printed = Printed(() => FormStorage.AppForm.PrintDispatchNote("2001"));
+            // A row whose article the company does not have.
+            File.AppendAllText(Path.Combine(company, "Foljesedelrad.tsv"), "2001\t4\tA\tSAKNAS-1\tOkänd artikel\t1\tst\n");
 
-            Assert.Contains("ArtikelEtikett.btw | Printer: Lagerskrivare | Records: 3", printed);
-            Assert.Contains("FS_ORDERNR=1002 ", printed);
-            Assert.Contains("FSRow_ARTNR=STOL-20 ", printed);
+            List<Dictionary<string, string>> records = Records(Printed(() => FormStorage.AppForm.PrintDispatchNote("2001")));
+
+            Assert.Equal(new[] { "STOL-20", string.Empty, "BORD-100", "SAKNAS-1" }, records.Select(r => r["FSRow_ARTNR"]));
+            Assert.All(records, r => Assert.Equal("1002", r["FS_ORDERNR"]));
+            Assert.Equal("7350053000018", records[2]["Article_STRECKKOD"]);
+            Assert.Equal("Ek, oljad", records[2]["Article_BENAEMN2"]);
+            Assert.Equal(string.Empty, records[3]["Article_BENAEMN"]);
+            Assert.Equal("Okänd artikel", records[3]["FSRow_TXT"]);
         }
 
         [Fact]
@@ -135,6 +176,8 @@ namespace ArtikelEtikett.Tests
 
                 Assert.Contains("SSCC.btw | Printer: Lagerskrivare | Records: 4", printed);
                 Assert.Contains("KolliHuvud_SSCC=" + new Models.SSCCModel(7350053, 1).GetWithoutAIWithControl(), printed);
+                Dictionary<string, string> bord = Records(printed).Single(r => r["KolliRader_ARTNR"] == "BORD-100");
+                Assert.Equal("7350053000018", bord["Article_STRECKKOD"]);
             }
             finally
             {
@@ -211,21 +254,42 @@ namespace ArtikelEtikett.Tests
             ApplicationCommandLines.CommandQueue.Clear();
             try
             {
-                // Each start is handed over whole before the next one comes.
-                for (int i = 0; i < 5; i++)
+                // Each start is handed over whole before the next one comes: four without arguments, then two
+                // command lines that wait in the queue together.
+                for (int i = 0; i < 6; i++)
                 {
                     if (i < 4) Send("ArtikelEtikett.exe");
-                    else Send("ArtikelEtikett.exe", "/doctype", "order", "/id", "1002");
+                    else if (i == 4) Send("ArtikelEtikett.exe", "/doctype", "order", "/id", "1001");
+                    else Send("ArtikelEtikett.exe", "/register", "3", "/id", "1002");
 
                     for (int wait = 0; wait < 50 && ApplicationCommandLines.CommandQueue.Count <= i; wait++)
                     {
                         Thread.Sleep(100);
                     }
                     Assert.Equal(i + 1, ApplicationCommandLines.CommandQueue.Count);
+                    // Under Mono a start that connects before the server has let go of the previous one is
+                    // dropped with it; give the server time to listen again.
+                    Thread.Sleep(200);
                 }
                 ApplicationCommandLines last = ApplicationCommandLines.CommandQueue.Last();
                 Assert.Equal(ApplicationCommandLines.DocumentType.Order, last.Document);
                 Assert.Equal("1002", last.DocumentNumber);
+
+                // MainForm runs the queue as a new command line starts it, one command line a tick, to the end.
+                Globals.Instance.Settings.CompanyPath = company;
+                string before = PrintLogText();
+                using (MainForm main = new MainForm())
+                {
+                    main.Updatecount();
+                    for (int wait = 0; wait < 150 && ApplicationCommandLines.CommandQueue.Count > 0; wait++)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(100);
+                    }
+                }
+                string printed = PrintLogText().Substring(before.Length);
+                Assert.Contains("Order_DOKNR=1001 ", printed);
+                Assert.Contains("Order_DOKNR=1002 ", printed);
             }
             finally
             {

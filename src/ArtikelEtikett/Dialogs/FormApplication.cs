@@ -45,8 +45,7 @@ namespace ArtikelEtikett.Dialogs
             return Run("PrintOrderLabel", () =>
             {
                 ConnectCompany();
-                ArticleController.Instance.MakeOpen();
-                PriceListController.Instance.MakeOpen();
+                OpenArticles();
                 OrderController.Instance.MakeOpen();
 
                 if (docNos.Count == 1)
@@ -68,17 +67,7 @@ namespace ArtikelEtikett.Dialogs
                     ? OrderController.Instance.GetFlatObjects(docNos[0], string.Empty)
                     : OrderController.Instance.GetFlatObjectsMultipleOrders(docNos, string.Empty);
 
-                foreach (Dict record in records)
-                {
-                    // The order row's own label columns win over the article's.
-                    Dict article = new Dict();
-                    ArticleController.Instance.GetFlatObject(record["OrderRow_ARTNR"].ToString(), ref article);
-                    foreach (KeyValuePair<string, object> field in article.Where(f => !record.ContainsKey(f.Key)))
-                    {
-                        record.Add(field.Key, field.Value);
-                    }
-                }
-
+                MergeArticles(records, "OrderRow_ARTNR");
                 return Print(Globals.DefaultLabelFiles.Order, records);
             }, OrderController.Instance, PriceListController.Instance, ArticleController.Instance);
         }
@@ -88,13 +77,15 @@ namespace ArtikelEtikett.Dialogs
             return Run("PrintDispatchNote", () =>
             {
                 ConnectCompany();
-                ArticleController.Instance.MakeOpen();
+                OpenArticles();
                 FoljesedelController.Instance.MakeOpen();
                 FoljesedelController.Instance.GetObject(docNo);
                 FoljesedelController.Instance.CreateWorkDataSet();
 
-                return Print(Globals.DefaultLabelFiles.Articles, FoljesedelController.Instance.GetFlatObjects(docNo, string.Empty));
-            }, FoljesedelController.Instance, ArticleController.Instance);
+                List<Dict> records = FoljesedelController.Instance.GetFlatObjects(docNo, string.Empty);
+                MergeArticles(records, "FSRow_ARTNR");
+                return Print(Globals.DefaultLabelFiles.Articles, records);
+            }, FoljesedelController.Instance, PriceListController.Instance, ArticleController.Instance);
         }
 
         public bool PrintSCCLabel(string docNo)
@@ -102,13 +93,15 @@ namespace ArtikelEtikett.Dialogs
             return Run("PrintSCCLabel", () =>
             {
                 ConnectCompany();
-                ArticleController.Instance.MakeOpen();
+                OpenArticles();
                 SSCCController.Instance.MakeOpen();
                 SSCCController.Instance.GetObject(docNo);
                 SSCCController.Instance.CreateWorkDataSet();
 
-                return Print(Globals.DefaultLabelFiles.SSCC, SSCCController.Instance.GetFlatObjects(docNo, string.Empty));
-            }, SSCCController.Instance, ArticleController.Instance);
+                List<Dict> records = SSCCController.Instance.GetFlatObjects(docNo, string.Empty);
+                MergeArticles(records, "KolliRader_ARTNR");
+                return Print(Globals.DefaultLabelFiles.SSCC, records);
+            }, SSCCController.Instance, PriceListController.Instance, ArticleController.Instance);
         }
 
         public bool PrintLagerSystemManualDeliveryIn(string docNo)
@@ -121,11 +114,12 @@ namespace ArtikelEtikett.Dialogs
                 }
 
                 ConnectCompany();
-                ArticleController.Instance.MakeOpen();
-                PriceListController.Instance.MakeOpen();
+                OpenArticles();
 
                 List<string> articles = LagersystemManualDeliveryInController.Instance.GetDistinctArticles().ToList();
                 ArticleController.Instance.SearchAdminForArticles_From_To(articles);
+                // The search loads no prices, as GetObject does; load them for the articles here.
+                articles.ForEach(ArticleController.Instance.LoadPricesFor);
 
                 return Print(Globals.DefaultLabelFiles.Articles, ArticleController.Instance.GetFlatFromList(articles));
             }, PriceListController.Instance, ArticleController.Instance);
@@ -142,6 +136,32 @@ namespace ArtikelEtikett.Dialogs
 
                 return Print(Globals.DefaultLabelFiles.Articles, LagerSystemFSController.Instance.GetFlatObjectsFromDataTable());
             });
+        }
+
+        /// <summary>
+        /// Öppnar artiklar och prislistor. Artiklar som hämtas får sina priser ur de exporterade prislistorna.
+        /// </summary>
+        private static void OpenArticles()
+        {
+            ArticleController.Instance.MakeOpen();
+            PriceListController.Instance.MakeOpen();
+            ArticleController.Instance.IncludePrices = true;
+        }
+
+        /// <summary>
+        /// Lägger till artikelns fält (ur artikelcachen) i varje post; postens egna fält vinner.
+        /// </summary>
+        private static void MergeArticles(List<Dict> records, string artnrKey)
+        {
+            foreach (Dict record in records)
+            {
+                Dict article = new Dict();
+                ArticleController.Instance.GetFlatObject(record[artnrKey].ToString(), ref article);
+                foreach (KeyValuePair<string, object> field in article.Where(f => !record.ContainsKey(f.Key)))
+                {
+                    record.Add(field.Key, field.Value);
+                }
+            }
         }
 
         /// <summary>
