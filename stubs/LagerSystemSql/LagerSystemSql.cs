@@ -297,49 +297,18 @@ namespace LagerSystemSql
         }
 
         /// <summary>
-        /// A parameter's TYPE_INFO and value: nvarchar/nchar (also as nvarchar(max)), ntext (a long statement)
-        /// and int.
+        /// A parameter's TYPE_INFO and value: nvarchar, the type SqlClient gives the statement, the declaration
+        /// and a string parameter.
         /// </summary>
         private static object ReadValue(BinaryReader r)
         {
             byte type = r.ReadByte();
-            switch (type)
-            {
-                case 0xE7: // NVARCHAR
-                case 0xEF: // NCHAR
-                    ushort maxLength = r.ReadUInt16();
-                    r.ReadBytes(5); // collation
-                    if (maxLength == 0xFFFF)
-                    {
-                        // PLP: total length, then chunks up to a zero-length one
-                        if (r.ReadUInt64() == ulong.MaxValue)
-                            return null;
-                        MemoryStream chars = new MemoryStream();
-                        int chunk;
-                        while ((chunk = r.ReadInt32()) != 0)
-                            chars.Write(r.ReadBytes(chunk), 0, chunk);
-                        return Encoding.Unicode.GetString(chars.ToArray());
-                    }
-                    ushort length = r.ReadUInt16();
-                    return length == 0xFFFF ? null : Encoding.Unicode.GetString(r.ReadBytes(length));
-                case 0x63: // NTEXT
-                    r.ReadInt32(); // max length
-                    r.ReadBytes(5); // collation
-                    int textLength = r.ReadInt32();
-                    return textLength == -1 ? null : Encoding.Unicode.GetString(r.ReadBytes(textLength));
-                case 0x26: // INTN
-                    r.ReadByte(); // max length
-                    switch (r.ReadByte())
-                    {
-                        case 0: return null;
-                        case 1: return (long)r.ReadByte();
-                        case 2: return (long)r.ReadInt16();
-                        case 4: return (long)r.ReadInt32();
-                        default: return r.ReadInt64();
-                    }
-                default:
-                    throw new NotSupportedException(string.Format("Parameter type 0x{0:X2} is not handled here", type));
-            }
+            if (type != 0xE7)
+                throw new NotSupportedException(string.Format("Parameter type 0x{0:X2} is not handled here", type));
+            r.ReadUInt16(); // max length
+            r.ReadBytes(5); // collation
+            ushort length = r.ReadUInt16();
+            return length == 0xFFFF ? null : Encoding.Unicode.GetString(r.ReadBytes(length));
         }
 
         /// <summary>

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Data.SQLite;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Pipes;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using ArtikelEtikett.Controllers;
@@ -11,6 +14,7 @@ using ArtikelEtikett.Dialogs;
 using ArtikelEtikett.Helpers;
 using ArtikelEtikett.Stubs;
 using ArtikelEtikett.Utils.Pipes;
+using BELNOLIO.Adk;
 using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
@@ -94,8 +98,11 @@ namespace ArtikelEtikett.Tests
         [Fact]
         public void PrintOrderLabel_ExportedPriceLists_GiveNameBasePriceAndBreaks_PerArticle()
         {
-            Globals.Instance.Settings.ExportedPriceLists.Add(new Models.ExportedPriceListModel { Code = "KUND", CustomName = "Kund", Exported = true });
-            Globals.Instance.Settings.ExportedPriceLists.Add(new Models.ExportedPriceListModel { Code = "ATERF", Exported = true });
+            Globals.Instance.Settings.ExportedPriceLists = new List<Models.ExportedPriceListModel>
+            {
+                new Models.ExportedPriceListModel { Code = "KUND", CustomName = "Kund", Exported = true },
+                new Models.ExportedPriceListModel { Code = "ATERF", Exported = true }
+            };
 
             List<Dictionary<string, string>> records = Records(Printed(() => FormStorage.AppForm.PrintOrderLabel(new List<string> { "1001" })));
 
@@ -196,6 +203,91 @@ namespace ArtikelEtikett.Tests
                 command.CommandText = sql;
                 command.ExecuteNonQuery();
             }
+        }
+
+        /// <summary>
+        /// Starts the warehouse system's SQL Server stand-in (stubs/LagerSystemSql) as a process on a free loopback
+        /// port, on a database made from its sample script, and points the settings at it.
+        /// </summary>
+        private Process StartLagerSystem()
+        {
+            string db = Path.Combine(company, "LagerSystem.db");
+            Sql(db, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LagerSystem.sql")));
+            ProcessStartInfo psi = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LagerSystemSql.exe"),
+                string.Format("0 \"{0}\"", db));
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = true;
+            Process server = Process.Start(psi);
+            string port = Regex.Match(server.StandardOutput.ReadLine(), @"127\.0\.0\.1,(\d+)").Groups[1].Value;
+            Globals.Instance.Settings.LagerSystemConnection = new SqlSettings
+            {
+                Server = "127.0.0.1," + port,
+                Database = "LagerSystem",
+                AuthMode = IntegrationSqlAuthModes.SqlServer,
+                Username = "lager"
+            };
+            return server;
+        }
+
+        private static void Stop(Process server)
+        {
+            if (!server.HasExited)
+                server.Kill();
+            server.WaitForExit();
+            server.Dispose();
+            SqlConnection.ClearAllPools();
+        }
+
+        [Fact]
+        public void PrintLagerSystemManualDeliveryIn_OneLabelPerArticle_WithItsPrices_NoRowsLogged()
+        {
+            Globals.Instance.Settings.ExportedPriceLists = new List<Models.ExportedPriceListModel>
+            {
+                new Models.ExportedPriceListModel { Code = "KUND", CustomName = "Kund", Exported = true }
+            };
+            Process server = StartLagerSystem();
+            try
+            {
+                List<Dictionary<string, string>> records = Records(Printed(() => FormStorage.AppForm.PrintLagerSystemManualDeliveryIn("501")));
+
+                Assert.Equal(new[] { "BORD-100", "STOL-20", "BEN-10" }, records.Select(r => r["Article_ARTNR"]));
+                Assert.Equal("7350053000049", records[1]["Article_STRECKKOD"]);
+                Assert.Equal("4995", records[0]["Prisrad_Kund_PRIS"]);
+                Assert.Equal("5", records[0]["Staffling_1_Kund_Antal"]);
+
+                Assert.False(FormStorage.AppForm.PrintLagerSystemManualDeliveryIn("999"));
+                Assert.Contains("PrintLagerSystemManualDeliveryIn(): Ingen träff för inleverans 999", messages);
+            }
+            finally
+            {
+                Stop(server);
+            }
+        }
+
+        [Fact]
+        public void PrintLagerSystemInkFs_AntalCopiesOfEachRow_NoRowsAndNoServerLogged()
+        {
+            Process server = StartLagerSystem();
+            try
+            {
+                List<Dictionary<string, string>> records = Records(Printed(() => FormStorage.AppForm.PrintLagerSystemInkFs("601")));
+
+                Assert.Equal(new[] { "STOL-20", "STOL-20", "LAMPA-1" }, records.Select(r => r["InkFs_artnr"]));
+                Assert.Equal("Stol ek", records[0]["InkFs_TXT"]);
+                Assert.Equal(string.Empty, records[2]["InkFs_TXT"]);
+
+                Assert.False(FormStorage.AppForm.PrintLagerSystemInkFs("999"));
+                Assert.Contains("PrintLagerSystemInkFs(): Ingen träff för följesedel 999", messages);
+            }
+            finally
+            {
+                Stop(server);
+            }
+
+            // With the server gone the connection error is logged, and the program goes on.
+            messages.Clear();
+            Assert.False(FormStorage.AppForm.PrintLagerSystemInkFs("601"));
+            Assert.Contains(messages, m => m.StartsWith("PrintLagerSystemInkFs(): "));
         }
 
         [Fact]
