@@ -118,7 +118,7 @@ namespace ArtikelEtikett.Dialogs
 
                 List<string> articles = LagersystemManualDeliveryInController.Instance.GetDistinctArticles().ToList();
                 ArticleController.Instance.SearchAdminForArticles_From_To(articles);
-                // The search loads no prices, as GetObject does; load them for the articles here.
+                // Unlike GetObject, the search loads no prices: load them for the articles here.
                 articles.ForEach(ArticleController.Instance.LoadPricesFor);
 
                 return Print(Globals.DefaultLabelFiles.Articles, ArticleController.Instance.GetFlatFromList(articles));
