@@ -55,11 +55,6 @@ namespace LagerSystemSql
             new Thread(Accept) { IsBackground = true }.Start();
         }
 
-        public void Stop()
-        {
-            listener.Stop();
-        }
-
         private void Accept()
         {
             while (true)
@@ -71,7 +66,7 @@ namespace LagerSystemSql
                 }
                 catch (Exception)
                 {
-                    return; // stopped
+                    return;
                 }
                 new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
