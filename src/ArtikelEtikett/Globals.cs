@@ -199,7 +199,8 @@ namespace ArtikelEtikett {
 				}
 			} catch (Exception ex) {
 				// Resetting to null means the next call tries a full reconnect rather than reusing
-				// a half-opened connection.
+				// a half-opened connection, which is released first.
+				AdkDataBase?.Dispose();
 				AdkDataBase = null;
 				throw ex;
 			}

@@ -140,8 +140,9 @@ namespace ArtikelEtikett
                     ApplicationCommandLines.Add(ApplicationCommandLines.Parse(args));
                 }
             }
-            catch
+            catch (Exception ext)
             {
+                LogController.Instance.AddEvent("Failed:  " + ext.Message);
             }
         }
 
@@ -343,6 +344,7 @@ namespace ArtikelEtikett
             catch (Exception ext)
             {
                 LogController.Instance.AddEvent("Failed:  " + ext.Message);
+                timer1.Enabled = true;
             }
         }
 

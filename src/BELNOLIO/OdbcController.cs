@@ -49,7 +49,8 @@ namespace BELNOLIO
             }
             catch (Exception x)
             {
-                MessageBox.Show("Try to connect to Sql", x.Message);
+                MessageBox.Show(x.Message, "Try to connect to Sql");
+                throw;
             }
         }
 
@@ -80,7 +81,7 @@ namespace BELNOLIO
             {
                 try
                 {
-                    var cnn = new BookConnection(Convert.ToDouble(dr[0] ?? (object)0), Convert.ToDouble(dr[1] ?? (object)0));
+                    var cnn = new BookConnection(Convert.ToDouble(dr.IsNull(0) ? (object)0 : dr[0]), Convert.ToDouble(dr.IsNull(1) ? (object)0 : dr[1]));
                     l.Add(cnn);
                 }
                 catch (Exception x)

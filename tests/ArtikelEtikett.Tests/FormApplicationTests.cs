@@ -175,10 +175,18 @@ namespace ArtikelEtikett.Tests
 
                 string before = PrintLogText();
                 Assert.False(FormStorage.AppForm.PrintSCCLabel("1001"));
-                Assert.Contains("Fel Ingen träff för rader", messages);
+                Assert.Contains("Fel Ingen data är definerad för löpnrserie", messages);
                 Assert.Equal(before, PrintLogText());
 
                 Sql(db, "INSERT INTO SSCCID (LastID, IDStart, IDStop) VALUES (0, 1, 999);");
+                // A number that the series cannot save is not handed out: the error is logged, no package gets it.
+                Sql(db, "CREATE TRIGGER readonly BEFORE UPDATE ON SSCCID BEGIN SELECT RAISE(ABORT, 'attempt to write a readonly database'); END;");
+                string packages = File.ReadAllText(Path.Combine(company, "Kollihuvud.tsv"));
+                Assert.False(FormStorage.AppForm.PrintSCCLabel("1001"));
+                Assert.Contains("Fel Löpnumret kunde inte sparas", messages);
+                Assert.Equal(packages, File.ReadAllText(Path.Combine(company, "Kollihuvud.tsv")));
+                Sql(db, "DROP TRIGGER readonly;");
+
                 string printed = Printed(() => FormStorage.AppForm.PrintSCCLabel("1001"));
 
                 Assert.Contains("SSCC.btw | Printer: Lagerskrivare | Records: 4", printed);

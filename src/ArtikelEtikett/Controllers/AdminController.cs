@@ -30,12 +30,13 @@ namespace ArtikelEtikett.Controllers
                     return;
                 }
 
-                // db is assigned before connecting, so if ConnectAdk throws, db stays set and
-                // ConnectedToAdk reports true even though no connection was made.
+                // db is assigned before connecting; if ConnectAdk throws, the catch clears it
+                // again, so the next call reconnects.
                 db = new AdkUtils((SqlSettings)null);
                 ConnectToAdk(db);
             }
             catch (Exception ex) {
+                db = null;
                 // Each layer logs the failure and rethrows, so one connect error is written to the
                 // log up to three times.
                 LogController.Instance.ItemError(string.Format("ConnectToAdk(): {0}", ex.Message), ex);

@@ -85,10 +85,10 @@ namespace ArtikelEtikett.Controllers
                     using (var customerArticleRd = new BELNOLIO.Adk.Models.Customer_Article())
                     {
                         List<CustomersArticle> customerArticles = new List<CustomersArticle>();
-                        // Reads customer articles from the first match onward until AdkNavNext
-                        // fails.
+                        // Reads customer articles from the first match onward while they belong to
+                        // the order's customer.
                         var isOk = customerArticleRd.AdkNavFind(modelKolli.CustomerNr, true, true);
-                        while (isOk)
+                        while (isOk && customerArticleRd.CustomerNumber == modelKolli.CustomerNr)
                         {
                             customerArticles.Add(new CustomersArticle
                             {

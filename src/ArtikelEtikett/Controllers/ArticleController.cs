@@ -517,7 +517,7 @@ namespace ArtikelEtikett.Controllers
 
                 flatobject.Add(article);
 
-                PriceListController.Instance.FlattenArticle(articlenr, ref article);
+                PriceListController.Instance.FlattenArticle((string)row["Artnr"], ref article);
             }
 
             return flatobject;

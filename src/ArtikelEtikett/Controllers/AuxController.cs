@@ -32,7 +32,8 @@ namespace ArtikelEtikett.Controllers
         public void MakeOpen()
         {
             // Each call opens a new helper and a fresh empty table, so rows loaded earlier are
-            // dropped.
+            // dropped. The earlier helper is disposed first.
+            artikel?.Dispose();
             artikel = new AdkHelper(adktable) { AdkSortOrder = adksortorder };
             dt = artikel.AsDataTable(false);
         }

@@ -214,9 +214,7 @@ namespace ArtikelEtikett.Controllers
                     rowModel.PrintLabel = true;
                     try
                     {
-                        // The <= test does not rule out i + 1 == Count; that case makes the index
-                        // throw, and the empty catch leaves Mark unset.
-                        if (i + 1 <= orderRows_DormeRo.Count && orderRows_DormeRo[i + 1].ArticleNr.ToUpper().StartsWith(",MÄRK"))
+                        if (i + 1 < orderRows_DormeRo.Count && orderRows_DormeRo[i + 1].ArticleNr.ToUpper().StartsWith(",MÄRK"))
                         {
                             rowModel.Mark = orderRows_DormeRo[i + 1].ArticleName;
                         }
@@ -283,7 +281,7 @@ namespace ArtikelEtikett.Controllers
                     rowModel.PrintLabel = true;
                     try
                     {
-                        if (i + 1 <= orderRows_DormeRo.Count && orderRows_DormeRo[i + 1].ArticleNr.ToUpper().StartsWith(",MÄRK"))
+                        if (i + 1 < orderRows_DormeRo.Count && orderRows_DormeRo[i + 1].ArticleNr.ToUpper().StartsWith(",MÄRK"))
                         {
                             // Splitting on single spaces yields empty entries for repeated spaces.
                             // For example, "A12  red box" gives Mark "A12" and ExtraOrderInfo "
@@ -309,7 +307,7 @@ namespace ArtikelEtikett.Controllers
                         }
                         // This needs the text rows that only query1 returns. With the filtered
                         // query, no 'T' row is ever present.
-                        if (i + 2 <= orderRows_DormeRo.Count && orderRows_DormeRo[i + 2].RowType == "T")
+                        if (i + 2 < orderRows_DormeRo.Count && orderRows_DormeRo[i + 2].RowType == "T")
                         {
                             rowModel.ExtraMark = orderRows_DormeRo[i + 2].ArticleName;
                         }
@@ -344,8 +342,7 @@ namespace ArtikelEtikett.Controllers
                         nrOfCopies = 1;
                         break;
                     case ArtikelEtikettSettings.OrderLabelCount.AlwaysZero:
-                        // The AlwaysZero mode yields 2 copies, not 0.
-                        nrOfCopies = 2;
+                        nrOfCopies = 0;
                         break;
                 }
             }

@@ -203,18 +203,20 @@ namespace ArtikelEtikett.Controllers
         }
 
         /// <summary>
-        /// Every key gets an empty value. workdata must already be set by CreateWorkDataSet.
+        /// Every key gets an empty value, under the names GetFlatObjects gives. workdata must
+        /// already be set by CreateWorkDataSet.
         /// </summary>
         public void CreateHeader(ref Dict header)
         {
             foreach (DataColumn item in this.foljesedeltable.Columns)
             {
-                header.Add("Order_" + item.ColumnName.ToString(), string.Empty);
+                header.Add("FS_" + item.ColumnName.ToString(), string.Empty);
             }
 
             foreach (DataColumn item in this.workdata.Columns)
             {
-                header.Add("OrderRow_" + item.ColumnName.ToString(), string.Empty);
+                bool bare = item.ColumnName == "NumLabels" || item.ColumnName == "LabelIofN";
+                header.Add((bare ? string.Empty : "FSRow_") + item.ColumnName.ToString(), string.Empty);
             }
         }
 
@@ -256,10 +258,6 @@ namespace ArtikelEtikett.Controllers
             catch (Exception ex)
             {
                 LogController.Instance.AddEvent(string.Format("Fel {0:s}", ex.Message));
-            }
-            finally
-            {
-                this.foljesedelhuvud.Dispose();
             }
         }
     }

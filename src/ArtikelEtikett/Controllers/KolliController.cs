@@ -75,6 +75,7 @@ namespace ArtikelEtikett.Controllers
             catch (Exception ex)
             {
                 logger.Error(ex.Message, ex);
+                throw;
             }
         }
 
@@ -202,8 +203,8 @@ namespace ArtikelEtikett.Controllers
 
         /// <summary>
         /// Takes the next serial from the SQLite counter and builds the code inside one
-        /// transaction. A failure rolls back, so the serial is not consumed. The helper is never
-        /// closed here.
+        /// transaction. A failure rolls back, so the serial is not consumed. The helper is closed
+        /// in both cases.
         /// </summary>
         public static string CreateSSCC()
         {
@@ -234,6 +235,10 @@ namespace ArtikelEtikett.Controllers
                 helper.RollBack();
                 // Rethrowing only the message drops the exception type and stack trace.
                 throw new Exception(ex.Message);
+            }
+            finally
+            {
+                helper.Close();
             }
         }
 

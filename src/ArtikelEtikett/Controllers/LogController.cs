@@ -109,7 +109,7 @@ namespace ArtikelEtikett.Controllers
         }
         public void OpenAdmin()
         {
-            CategoryClose(MessageAdminOpen);
+            CategoryOpen(MessageAdminOpen);
         }
 
         public void CloseAdmin()

@@ -20,16 +20,16 @@ namespace ArtikelEtikett.Controllers
             var returnList = new List<ObsaBex_ArticlesFromStructureModel>();
 
             //Ta bort sista 3 tecknen från artikelnumret
-            var artnr = artnrStructure.Trim().Substring(0, artnrStructure.Length - 3);
+            var artnr = artnrStructure.Trim().Substring(0, artnrStructure.Trim().Length - 3);
 
             //Dela upp artikelresan i "Master" del och skostorlek del [0] = Master, [1] skostorlek Ex "ELVIS SYSTEM D33072-2,39-44=333"
             string[] structure = name_x.Split(',');
             
             //Ex. [0] = "ELVIS SYSTEM D33072-2"; [1] = "39-44=333"
-            //Ta skornas storlek för strukuren [0] -> delat på strecket
-            var storlekar = structure[0].Split('-').ToList();
+            //Ta skornas storlek för strukuren [1] före '=' -> delat på strecket
+            var storlekar = structure[1].Split('=')[0].Split('-').ToList();
 
-            //Sista delen av strukturen ALTID SKOSTORLEK! -> ex. [0] = "39" [1] = "44=333"
+            //Sista delen av strukturen ALTID SKOSTORLEK! -> ex. [0] = "39" [1] = "44"
             //Ta bort specialtecken ifall det förekommer för struktur där sista sifferna innehåller decimal -> ex.
             // 5¿ = 5,5
             var storleksStartNummer = storlekar[0].Replace("ï", ",5").Replace("¿", ",5").Replace("½", ",5");
@@ -195,7 +195,7 @@ namespace ArtikelEtikett.Controllers
         }
 
         /// <summary>
-        /// Any exception is swallowed, so the result can be empty or partial without a log entry.
+        /// Any exception is logged, and the result can then be empty or partial.
         /// </summary>
         private static IEnumerable<OrderRowsModel> GetOrderRowsForStructureArticle(OrderRowsModel orderRowStructure)
         {
@@ -206,14 +206,13 @@ namespace ArtikelEtikett.Controllers
                 var articleInStructList = GetArticlesFromStructureArticle(orderRowStructure.ArticleName_X, orderRowStructure.ArtNr);
 
                 //Dela upp antal levererande / strukturen för att ta ut antal varje struktur
-                var antalPerStruktur = Convert.ToInt32(
-                    orderRowStructure.QuantityDelivered / articleInStructList.Sum(x => x.LabelsToPrint));
+                var labelSum = articleInStructList.Sum(x => x.LabelsToPrint);
+                var antalPerStruktur = labelSum == 0 ? 0 : Convert.ToInt32(orderRowStructure.QuantityDelivered / labelSum);
 
                 // The number of whole structures is the delivered quantity divided by the sum of
                 // per-size counts. Delivering 36 with counts 3,3,3,3,3,3 (sum 18) gives 2, so each
                 // size gets 3 × 2 = 6 labels. Convert.ToInt32 rounds a fractional result to the
-                // nearest integer, with ties going to the even value. A sum of zero makes the
-                // conversion throw.
+                // nearest integer, with ties going to the even value. A sum of zero gives 0.
                 foreach (var artInStruct in articleInStructList)
                 {
                     var newOrderRowModel = new OrderRowsModel();
@@ -241,8 +240,9 @@ namespace ArtikelEtikett.Controllers
                     returnList.Add(newOrderRowModel);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogController.Instance.ItemError(ex.Message, ex);
             }
             return returnList;
         }
@@ -371,8 +371,8 @@ namespace ArtikelEtikett.Controllers
             var articleInStructList = GetArticlesFromStructureArticle(article.Name_x, article.ArticleNumber);
 
             //Dela upp antal levererande / strukturen för att ta ut antal varje struktur
-            var antalPerStruktur = Convert.ToInt32(
-                strukturAntal / articleInStructList.Sum(x => x.LabelsToPrint));
+            var labelSum = articleInStructList.Sum(x => x.LabelsToPrint);
+            var antalPerStruktur = labelSum == 0 ? 0 : Convert.ToInt32(strukturAntal / labelSum);
 
             var listOfDictionaries = new List<Dictionary<string, object>>();
 

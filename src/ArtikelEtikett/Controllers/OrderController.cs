@@ -389,8 +389,8 @@ namespace ArtikelEtikett.Controllers
             return order_objects;
         }
         /// <summary>
-        /// Every head column gets "Order_" and every work column gets "OrderRow_", all with empty
-        /// values. workdata must exist first.
+        /// Every head column gets "Order_" and every work column gets "OrderRow_", but for the ones
+        /// GetFlatObjects leaves bare, all with empty values. workdata must exist first.
         /// </summary>
         public void CreateHeader(ref Dict header)
         { 
@@ -401,7 +401,8 @@ namespace ArtikelEtikett.Controllers
 
             foreach (DataColumn col in workdata.Columns)
             {
-                header.Add("OrderRow_" + col.ColumnName, string.Empty);
+                bool bare = col.ColumnName == "NumLabels" || col.ColumnName == "LabelIofN" || col.ColumnName == "QtyPerPall";
+                header.Add((bare ? string.Empty : "OrderRow_") + col.ColumnName, string.Empty);
             }
         }
 
@@ -462,6 +463,10 @@ namespace ArtikelEtikett.Controllers
             if (orderhuvudhelper != null)
             {
                 orderhuvudhelper.Dispose();
+            }
+            if (orderraderhelper != null)
+            {
+                orderraderhelper.Dispose();
             }
         }
 
@@ -546,17 +551,11 @@ namespace ArtikelEtikett.Controllers
                 // from success, and the tables may hold partly loaded data.
                 LogController.Instance.AddEvent(string.Format("Fel {0:s}", exp.Message));
             }
-            finally
-            {
-                // This disposes the head helper after every call, success or failure. MakeOpen is
-                // the only place that creates a new one.
-                orderhuvudhelper.Dispose();
-            }
         }
         
         /// <summary>
-        /// Unlike GetObject, this sets neither ParentKey nor headrowkey, parses no text rows, fills
-        /// no delivery columns and does not dispose the head helper.
+        /// Unlike GetObject, this sets neither ParentKey nor headrowkey, parses no text rows and fills
+        /// no delivery columns.
         /// </summary>
         public void GetObjectForMultipleOrderRows(string ordernr)
         {
@@ -632,7 +631,7 @@ namespace ArtikelEtikett.Controllers
                 var row = workdata.NewRow();
 
                 //// Copy values from original record
-                row = orderrader.Rows[r];
+                row.ItemArray = orderrader.Rows[r].ItemArray;
 
                 workdata.Rows.Add(row);
             }

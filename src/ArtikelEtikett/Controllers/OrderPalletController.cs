@@ -13,8 +13,8 @@ namespace ArtikelEtikett.Controllers
         internal static string GetOrderFile(bool savefile)
         {
             // Without a dialog the caller gets a fresh temp file path; Path.GetTempFileName
-            // creates that empty file on disk, so one is created even when savefile is true.
-            string filename = Path.GetTempFileName();
+            // creates that empty file on disk, so it is made only when savefile is false.
+            string filename = savefile ? string.Empty : Path.GetTempFileName();
             if (savefile)
             {
                 using (SaveFileDialog dlg = new SaveFileDialog())
@@ -57,6 +57,7 @@ namespace ArtikelEtikett.Controllers
                 string item = string.Join(",", idlist);
                 
                 srl.Save(job.ResultFileOrder);
+                File.AppendAllText(job.ResultFileOrder, item);
             }
         }
 

@@ -244,14 +244,13 @@ namespace ArtikelEtikett.Controllers
         private void FlattenStafflingar(string title, string code, string articlenr)
         {
             // Quantity-break rows are those with GRUND=False, numbered from 1 in the order Select
-            // returns them. There is no cap here: more rows than MaxStafflingCount reach a column
-            // that does not exist, which throws and aborts FlattenArticle.
+            // returns them. Only the first MaxStafflingCount rows have columns.
             DataRow[] foundRows = pricelistitemstable.Select($"PRISL='{code:s}' and ARTNR='{articlenr:s}' and GRUND=False");               
 
             if (foundRows.Length != 0)
             {
                 int index = 0;
-                foreach (DataRow row in foundRows)
+                foreach (DataRow row in foundRows.Take(maxStafflingCount))
                 {
                     index++;
                     string columnName = GetStaffladColumnName(title, $"Antal", index);
@@ -291,6 +290,8 @@ namespace ArtikelEtikett.Controllers
         {
             priceliststable.Dispose();
             pricelistitems.Dispose();
+            pricelistshelper.Dispose();
+            pricesstafflad.Dispose();
         }
 
         /// <summary>

@@ -135,9 +135,8 @@ namespace ArtikelEtikett.Controllers
                     if (!delNote.AdkNavFind(fsnr.ToString(), true, true))
                     {
                         LogController.Instance.ItemError(string.Format("Ingen följesdel kunde hittas {0}", fsNo));
-                        // A missing delivery note stops the whole run and returns only the rows
-                        // gathered so far, skipping all enrichment below.
-                        return returnValue;
+                        // A missing delivery note is skipped; the others are still gathered.
+                        continue;
                     }
 
                     delNote.LoadRows();

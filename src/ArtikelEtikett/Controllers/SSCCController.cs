@@ -123,7 +123,6 @@ namespace ArtikelEtikett.Controllers
                 // new number.
                 int correctSSCC_length = Globals.Instance.Settings.ReplaceSSCCIfIncorrectLength ? withoutAIWithControl.Length : 0; //Beskärning av SSCC
                                
-                try
                 {
                     try
                     {
@@ -194,9 +193,8 @@ namespace ArtikelEtikett.Controllers
                     }
                     finally { helper.Close(); }
                 }
-                catch { }
-                // Also reached when the lookup above failed, because those errors do not
-                // propagate. An empty header table is then reported as no match.
+                // Errors above reach the outer catch, so an empty header table here means no
+                // match.
                 if (kollihuvudtable.Rows.Count == 0)
                 {
                     throw new Exception("Ingen träff för rader");
@@ -236,7 +234,7 @@ namespace ArtikelEtikett.Controllers
 
         /// <summary>
         /// Requires CreateWorkDataSet to have run, since workdata is read here. Every value is left
-        /// empty.
+        /// empty, under the names GetFlatObjects gives.
         /// </summary>
         public void CreateHeader(ref Dict header)
         {
@@ -247,7 +245,8 @@ namespace ArtikelEtikett.Controllers
 
             foreach (DataColumn column2 in workdata.Columns)
             {
-                header.Add("KolliRad_" + column2.ColumnName, string.Empty);
+                bool bare = column2.ColumnName == "NumLabels" || column2.ColumnName == "LabelIofN" || column2.ColumnName == "SerializedLabels";
+                header.Add((bare ? string.Empty : "KolliRader_") + column2.ColumnName, string.Empty);
             }
         }
 

@@ -61,6 +61,7 @@ namespace ArtikelEtikett.Controllers
                 finally
                 {
                     con.Close();
+                    helper.Close();
                 }
             }
         }

@@ -29,10 +29,10 @@ namespace ArtikelEtikett.Helpers
 
                 // Compares only the simple name before the first comma, so a different version or
                 // public key token still matches.
-                if (item.FullName.Substring(0, item.FullName.IndexOf(",")) == args.Name.Substring(0, args.Name.IndexOf(",")))
+                if (item.FullName.Substring(0, item.FullName.IndexOf(",")) == args.Name.Split(',')[0])
                 {
 
-                    string dllname = args.Name.Substring(0, args.Name.IndexOf(","));
+                    string dllname = args.Name.Split(',')[0];
 
                     if (dllname == "AdkNet4Wrapper")
                     {

@@ -49,14 +49,16 @@ namespace ArtikelEtikett.Helpers
             DataTable dt = new DataTable();
             try
             {
-                var cnn = new SQLiteConnection(this.dbConnection);
-                cnn.Open();
-                var mycommand = new SQLiteCommand(cnn);
-                mycommand.CommandText = sql;
-                var reader = mycommand.ExecuteReader();
-                dt.Load(reader);
-                reader.Close();
-                cnn.Close();
+                using (var cnn = new SQLiteConnection(this.dbConnection))
+                {
+                    cnn.Open();
+                    var mycommand = new SQLiteCommand(cnn);
+                    mycommand.CommandText = sql;
+                    using (var reader = mycommand.ExecuteReader())
+                    {
+                        dt.Load(reader);
+                    }
+                }
             }
             catch (Exception e)
             {
@@ -69,41 +71,43 @@ namespace ArtikelEtikett.Helpers
 
         public int ExecuteNonQuery(string sql)
         {
-            var cnn = new SQLiteConnection(this.dbConnection);
-            cnn.Open(); 
+            using (var cnn = new SQLiteConnection(this.dbConnection))
+            {
+                cnn.Open();
 
-            DbCommand command = new SQLiteCommand(cnn);
-            command.CommandText = sql;
-            int rowsUpdated = command.ExecuteNonQuery();
-            cnn.Close();
-            return rowsUpdated;
+                DbCommand command = new SQLiteCommand(cnn);
+                command.CommandText = sql;
+                return command.ExecuteNonQuery();
+            }
         }
 
         private int ExecuteNonQuery(string sql, Dictionary<string, string> parameters)
         {
-            var cnn = new SQLiteConnection(this.dbConnection);
-            cnn.Open();
-
-            SQLiteCommand command = new SQLiteCommand(cnn);
-            command.CommandText = sql;
-            foreach (KeyValuePair<string, string> parameter in parameters)
+            using (var cnn = new SQLiteConnection(this.dbConnection))
             {
-                command.Parameters.AddWithValue(parameter.Key, parameter.Value);
+                cnn.Open();
+
+                SQLiteCommand command = new SQLiteCommand(cnn);
+                command.CommandText = sql;
+                foreach (KeyValuePair<string, string> parameter in parameters)
+                {
+                    command.Parameters.AddWithValue(parameter.Key, parameter.Value);
+                }
+                return command.ExecuteNonQuery();
             }
-            int rowsUpdated = command.ExecuteNonQuery();
-            cnn.Close();
-            return rowsUpdated;
         }
 
         public string ExecuteScalar(string sql)
         {
-            var cnn = new SQLiteConnection(this.dbConnection);
-            cnn.Open();
+            object value;
+            using (var cnn = new SQLiteConnection(this.dbConnection))
+            {
+                cnn.Open();
 
-            DbCommand mycommand = new SQLiteCommand(cnn);
-            mycommand.CommandText = sql;
-            object value = mycommand.ExecuteScalar();
-            cnn.Close();
+                DbCommand mycommand = new SQLiteCommand(cnn);
+                mycommand.CommandText = sql;
+                value = mycommand.ExecuteScalar();
+            }
             if (value != null)
             {
                 return value.ToString();

@@ -188,9 +188,10 @@ namespace ArtikelEtikett.Helpers
 
 
 
-            // "1=1" updates every row, although only row 0 was read. The bool result is ignored,
-            // so a failed write still returns the new id.
-            Update("SSCCID", data, "1=1");
+            // "1=1" updates every row, although only row 0 was read. An id that could not be
+            // saved is not handed out.
+            if (!Update("SSCCID", data, "1=1"))
+                throw new Exception("Löpnumret kunde inte sparas");
 
             return lastid;
         }

@@ -153,7 +153,8 @@ namespace BELNOLIO.Application
         {
             if (obj != null && obj.GetType() == typeof(CommandLineParams))
             {
-                return this.GetHashCode() == obj.GetHashCode();
+                CommandLineParams other = (CommandLineParams)obj;
+                return this.Register == other.Register && this.VismaPath == other.VismaPath && this.DocumentNumber == other.DocumentNumber;
             }
             return base.Equals(obj);
         }

@@ -17,8 +17,10 @@ namespace BELNOLIO.Helpers
                 string filename = Path.GetFileName(RACLIENTURL);
                 file = Path.Combine(file, filename);
 
-                var client = new WebClient();
-                client.DownloadFile(new Uri(RACLIENTURL), file);
+                using (var client = new WebClient())
+                {
+                    client.DownloadFile(new Uri(RACLIENTURL), file);
+                }
 
                 return file;
             }

@@ -55,7 +55,8 @@ namespace BELNOLIO.WebUpdating
         void SaveInstructions()
         {
             string sf = GetNameFor(InternalFiles.Instructions);
-            string fullfile = Path.Combine(WorkFolder, sf);
+            string fullfile = Path.Combine(Path.Combine(WorkFolder, "{tmp}"), sf);
+            Directory.CreateDirectory(Path.GetDirectoryName(fullfile));
 
             XmlSerializer s = new System.Xml.Serialization.XmlSerializer(typeof(UpdateInstructionModel[]));
             TextWriter w = new StreamWriter(fullfile);
@@ -136,7 +137,11 @@ namespace BELNOLIO.WebUpdating
                     LogController.Instance.ItemError("args" + args);
                     p.Start();
                     LogController.Instance.ItemError("Executed unpacker");
-                    p.WaitForExit(WaitTime);
+                    if (!p.WaitForExit(WaitTime))
+                    {
+                        p.Kill();
+                        throw new Exception(string.Format("Utility did not exit within {0:d} ms", WaitTime));
+                    }
                     if (p.ExitCode != 0)
                     {
                         throw new Exception(string.Format("Incorrect exitcode from utility {0:d}", p.ExitCode));

@@ -110,8 +110,10 @@ namespace BELNOLIO.WebUpdating
                 String filename = Path.GetFileName(UNPACKER_URL);
                 target = Path.Combine(target, filename);
 
-                WebClient webClient = new WebClient();
-                webClient.DownloadFile(new Uri(UNPACKER_URL), target);
+                using (WebClient webClient = new WebClient())
+                {
+                    webClient.DownloadFile(new Uri(UNPACKER_URL), target);
+                }
 
                 return target;
 
@@ -415,10 +417,10 @@ namespace BELNOLIO.WebUpdating
                     List<string> parameterList = new List<string>();
 
                     parameterList.Add(CMDPARAM_WEBUPDATE);
-                    parameterList.Add(string.Format("{0} {1}", CMDPARAM_WORKFOLDER, workFolder));
-                    parameterList.Add(string.Format("{0} {1}", CMDPARAM_APPFOLDER, AppFolder));
-                    parameterList.Add(string.Format("{0} {1}", CMDPARAM_APPDATAFOLDER, AppDataFolder));
-                    parameterList.Add(string.Format("{0} {1}", CMDPARAM_COMMONDOCSFOLDER, CommonDocsFolder));
+                    parameterList.Add(string.Format("{0} \"{1}\"", CMDPARAM_WORKFOLDER, workFolder));
+                    parameterList.Add(string.Format("{0} \"{1}\"", CMDPARAM_APPFOLDER, AppFolder));
+                    parameterList.Add(string.Format("{0} \"{1}\"", CMDPARAM_APPDATAFOLDER, AppDataFolder));
+                    parameterList.Add(string.Format("{0} \"{1}\"", CMDPARAM_COMMONDOCSFOLDER, CommonDocsFolder));
 
                     string arg = String.Join(" ", parameterList);
 
@@ -614,7 +616,7 @@ namespace BELNOLIO.WebUpdating
             try
             {
                 String basedir = backupsRoot;
-                String timestamp = DateTime.Now.ToString("yyyyMMdd_hhmmss");
+                String timestamp = DateTime.Now.ToString("yyyyMMdd_HHmmss");
                 String selected = System.IO.Path.Combine(basedir, timestamp);
 
                 Directory.CreateDirectory(selected);

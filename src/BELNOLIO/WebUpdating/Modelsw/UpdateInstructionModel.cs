@@ -18,7 +18,7 @@ namespace BELNOLIO.WebUpdating.Modelsw
         /// Filer som ska säkerhetskopieras som standard
         /// </summary>
         public List<string> AlwaysBackup { get => alwaysbackup; set => alwaysbackup = value; }
-        public List<String> alwaysbackup = new List<String>();
+        private List<String> alwaysbackup = new List<String>();
 
     }
 }
