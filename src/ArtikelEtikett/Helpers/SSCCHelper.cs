@@ -226,7 +226,7 @@ namespace ArtikelEtikett.Helpers
 
 
         /// <summary>
-        /// Unlike SQLiteDatabas2e.Insert this rethrows with the message instead of showing a
+        /// Unlike SQLiteDatabase.Insert this rethrows with the message instead of showing a
         /// message box, so it never returns false.
         /// </summary>
         public bool Insert(String tableName, Dictionary<String, String> data)

@@ -3,7 +3,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Xml.Serialization;
-using BELNOLIO.WebUpdating.Modelsw;
+using BELNOLIO.WebUpdating.Models;
 
 namespace BELNOLIO.WebUpdating
 {

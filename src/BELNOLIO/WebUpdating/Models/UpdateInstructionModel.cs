@@ -1,4 +1,4 @@
-namespace BELNOLIO.WebUpdating.Modelsw
+namespace BELNOLIO.WebUpdating.Models
 {
     using System;
     using System.Collections.Generic;

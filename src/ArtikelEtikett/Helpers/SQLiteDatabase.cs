@@ -12,16 +12,16 @@ namespace ArtikelEtikett.Helpers
     /// column names and where clauses are pasted into SQL as text, and only values are passed as
     /// parameters.
     /// </summary>
-    public class SQLiteDatabas2e
+    public class SQLiteDatabase
     {
         private string dbConnection;
 
-        public SQLiteDatabas2e()
+        public SQLiteDatabase()
         {
             this.dbConnection = "Data Source=C:\\ProgramData\\DraraLix\\ArtikelEtikett\\ArtikelEtikett.db";
         }
 
-        public SQLiteDatabas2e(string inputFile)
+        public SQLiteDatabase(string inputFile)
         {
             this.dbConnection = String.Format("Data Source={0}", inputFile);
         }
@@ -30,7 +30,7 @@ namespace ArtikelEtikett.Helpers
         /// Each pair is joined as "key=value; ". The final ";" is removed. With an empty
         /// dictionary, Substring(0, -1) throws.
         /// </summary>
-        public SQLiteDatabas2e(Dictionary<string, string> connectionOpts)
+        public SQLiteDatabase(Dictionary<string, string> connectionOpts)
         {
             String str = "";
             foreach (KeyValuePair<string, string> row in connectionOpts)
