@@ -32,7 +32,7 @@ namespace ArtikelEtikett.Controllers
 
                 // db is assigned before connecting; if ConnectAdk throws, the catch clears it
                 // again, so the next call reconnects.
-                db = new AdkUtils((SqlSettings)null);
+                db = new AdkUtils(null);
                 ConnectToAdk(db);
             }
             catch (Exception ex) {

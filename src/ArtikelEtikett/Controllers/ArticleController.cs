@@ -315,7 +315,7 @@ namespace ArtikelEtikett.Controllers
 
                         foreach (DataColumn item in this.dt.Columns)
                         {
-                            article.Add("Article_" + item.ColumnName.ToString(), row[item.ColumnName].ToString());
+                            article.Add("Article_" + item.ColumnName, row[item.ColumnName].ToString());
                         }
 
                         PriceListController.Instance.FlattenArticle((string)row["Artnr"], ref article);
@@ -359,7 +359,7 @@ namespace ArtikelEtikett.Controllers
 
                         foreach (DataColumn item in this.dt.Columns)
                         {
-                            article.Add("Article_" + item.ColumnName.ToString(), row[item.ColumnName].ToString());
+                            article.Add("Article_" + item.ColumnName, row[item.ColumnName].ToString());
                         }
 
                         if (includePrices)
@@ -384,11 +384,11 @@ namespace ArtikelEtikett.Controllers
 
         /// <summary>
         /// Collects the component article numbers from column 2 of structure rows whose column 0
-        /// equals p, ignoring case. Exactly five keys are always written; missing ones are empty,
+        /// equals artnr, ignoring case. Exactly five keys are always written; missing ones are empty,
         /// and components after the fifth are dropped. With three components, Paket_0 to Paket_2
         /// are filled and Paket_3 and Paket_4 are "".
         /// </summary>
-        private void FlattenArticleStructureRows(string p, ref Dict flatobject)
+        private void FlattenArticleStructureRows(string artnr, ref Dict flatobject)
         {
             List<string> arts = new List<string>();
 
@@ -396,15 +396,15 @@ namespace ArtikelEtikett.Controllers
             {
                 adk.AdkSortOrder = ADK_SORT_ORDER.ADKSORT_ARTSTR;
 
-                if (adk.AdkNavFind(p, true, true))
+                if (adk.AdkNavFind(artnr, true, true))
                 {
                     bool keepgoing = true;
 
                     while (keepgoing)
                     {
-                        // The find positions on the first row for p, and the rows for p follow in
+                        // The find positions on the first row for artnr, and the rows for artnr follow in
                         // sort order. The first row for a different article ends the list.
-                        if (adk.AsString(0).ToUpper() != p.ToUpper())
+                        if (adk.AsString(0).ToUpper() != artnr.ToUpper())
                         {
                             break;
                         }
@@ -474,7 +474,7 @@ namespace ArtikelEtikett.Controllers
                     }
                     else
                     {
-                        flatobject.Add("Article_" + item.ColumnName.ToString(), row[item.ColumnName].ToString());
+                        flatobject.Add("Article_" + item.ColumnName, row[item.ColumnName].ToString());
                     }
                 }
 
@@ -511,7 +511,7 @@ namespace ArtikelEtikett.Controllers
                     }
                     else
                     {
-                        article.Add("Article_" + item.ColumnName.ToString(), row[item.ColumnName].ToString());
+                        article.Add("Article_" + item.ColumnName, row[item.ColumnName].ToString());
                     }
                 }
 
@@ -552,7 +552,7 @@ namespace ArtikelEtikett.Controllers
                     }
                     else
                     {
-                        article.Add("Article_" + item.ColumnName.ToString(), row[item.ColumnName].ToString());
+                        article.Add("Article_" + item.ColumnName, row[item.ColumnName].ToString());
                     }
                 }
 
@@ -595,7 +595,7 @@ namespace ArtikelEtikett.Controllers
                         }
                         else
                         {
-                            article.Add("Article_" + column.ColumnName.ToString(), row[column.ColumnName].ToString());
+                            article.Add("Article_" + column.ColumnName, row[column.ColumnName].ToString());
                         }
                     }
 
@@ -628,7 +628,7 @@ namespace ArtikelEtikett.Controllers
 
                         foreach (DataColumn item in this.dt.Columns)
                         {
-                            article.Add("Article_" + item.ColumnName.ToString(), row[item.ColumnName].ToString());
+                            article.Add("Article_" + item.ColumnName, row[item.ColumnName].ToString());
                         }
 
                         PriceListController.Instance.FlattenArticle((string)row["Artnr"], ref article);

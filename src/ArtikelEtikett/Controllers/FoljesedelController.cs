@@ -160,11 +160,11 @@ namespace ArtikelEtikett.Controllers
             if (this.foljesedeltable.Rows.Count > 0)
             {
                 DataRow orderrow = this.foljesedeltable.Rows[0];
-                DataRow[] columns = this.workdata.Select();
+                DataRow[] rows = this.workdata.Select();
 
-                if (columns.Length > 0)
+                if (rows.Length > 0)
                 {
-                    foreach (DataRow rowitem in columns)
+                    foreach (DataRow rowitem in rows)
                     {
                         // Without a PrintLabel column, every row is printed. With one, the value
                         // is cast to bool, so a DBNull in it throws.
@@ -174,7 +174,7 @@ namespace ArtikelEtikett.Controllers
 
                             foreach (DataColumn item in this.foljesedeltable.Columns)
                             {
-                                order.Add("FS_" + item.ColumnName.ToString(), orderrow[item.ColumnName].ToString());
+                                order.Add("FS_" + item.ColumnName, orderrow[item.ColumnName].ToString());
                             }
 
                             foreach (DataColumn item in workdata.Columns)
@@ -189,7 +189,7 @@ namespace ArtikelEtikett.Controllers
                                 }
                                 else
                                 {
-                                    order.Add("FSRow_" + item.ColumnName.ToString(), rowitem[item.ColumnName].ToString());
+                                    order.Add("FSRow_" + item.ColumnName, rowitem[item.ColumnName].ToString());
                                 }
                             }
 
@@ -210,13 +210,13 @@ namespace ArtikelEtikett.Controllers
         {
             foreach (DataColumn item in this.foljesedeltable.Columns)
             {
-                header.Add("FS_" + item.ColumnName.ToString(), string.Empty);
+                header.Add("FS_" + item.ColumnName, string.Empty);
             }
 
             foreach (DataColumn item in this.workdata.Columns)
             {
                 bool bare = item.ColumnName == "NumLabels" || item.ColumnName == "LabelIofN";
-                header.Add((bare ? string.Empty : "FSRow_") + item.ColumnName.ToString(), string.Empty);
+                header.Add((bare ? string.Empty : "FSRow_") + item.ColumnName, string.Empty);
             }
         }
 

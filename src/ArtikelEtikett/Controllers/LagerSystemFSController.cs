@@ -25,9 +25,9 @@ namespace ArtikelEtikett.Controllers
         {
             get { return workdata; }
         }
-        public bool GetData(string inlevnr)
+        public bool GetData(string fsnr)
         {
-            DataTable dt = ArtikelEtikett.Controllers.LagersystemController.GetInkFs(inlevnr);
+            DataTable dt = ArtikelEtikett.Controllers.LagersystemController.GetInkFs(fsnr);
             if (dt.Rows.Count > 0)
             {
                 this.workdata = dt;

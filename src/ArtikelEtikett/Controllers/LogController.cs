@@ -382,16 +382,16 @@ namespace ArtikelEtikett.Controllers
             model = new LogModel();
         }
 
-        public void ItemDebug(string p)
+        public void ItemDebug(string message)
         {
-            ItemDebug(p, null);
+            ItemDebug(message, null);
         }
 
-        public void ItemDebug(string p, Exception ex)
+        public void ItemDebug(string message, Exception ex)
         {
             // A null exception logs only the text; otherwise log4net also writes the exception
             // with its stack trace at Debug level.
-            log.Debug(p, ex);
+            log.Debug(message, ex);
         }
         #endregion
 

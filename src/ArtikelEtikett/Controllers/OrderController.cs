@@ -293,8 +293,8 @@ namespace ArtikelEtikett.Controllers
             {
                 if (filter == string.Empty)
                 {
-                    string doknr = "doknr IN (" + string.Join(",", ordernrs) + ")";
-                    headrows = orderhuvudtable.Select(doknr);
+                    var search_clause = "doknr IN (" + string.Join(",", ordernrs) + ")";
+                    headrows = orderhuvudtable.Select(search_clause);
                 }
                 else
                 {

@@ -36,11 +36,11 @@ namespace ArtikelEtikett.Controllers
             sb = null;
         }
 
-        internal void Save(string p)
+        internal void Save(string path)
         {
             // File.WriteAllText creates the file or overwrites it completely; it is never appended
             // to.
-            File.WriteAllText(p, sb.ToString());
+            File.WriteAllText(path, sb.ToString());
         }
         #endregion
         #endregion

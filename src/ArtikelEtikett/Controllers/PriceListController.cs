@@ -60,8 +60,7 @@ namespace ArtikelEtikett.Controllers
                 {
                     DataColumn col = new DataColumn();
                     col.DataType = column.DataType;
-                    string columnname = GetPricelistColumnName(pricelist, column.ColumnName);
-                    col.ColumnName = columnname;
+                    col.ColumnName = GetPricelistColumnName(pricelist, column.ColumnName);
                     workdata.Columns.Add(col);
                 }
 
@@ -69,8 +68,7 @@ namespace ArtikelEtikett.Controllers
                 {
                     DataColumn col = new DataColumn();
                     col.DataType = column.DataType;
-                    string columnname = GetPriceRowColumnName(pricelist, column.ColumnName);
-                    col.ColumnName = columnname;
+                    col.ColumnName = GetPriceRowColumnName(pricelist, column.ColumnName);
 
                     workdata.Columns.Add(col);
                 }
@@ -81,8 +79,7 @@ namespace ArtikelEtikett.Controllers
                 {
                     DataColumn col = new DataColumn();
                     col.DataType = typeof(double);
-                    string columnname = GetStaffladColumnName(pricelist,$"Antal", index);
-                    col.ColumnName = columnname;
+                    col.ColumnName = GetStaffladColumnName(pricelist,$"Antal", index);
 
                     workdata.Columns.Add(col);
 
@@ -397,9 +394,9 @@ namespace ArtikelEtikett.Controllers
                     isfound = adkpricelist.AdkNavNext(true);
                 }
             }
-            catch (Exception ex3)
+            catch (Exception ex)
             {
-                LogController.Instance.AddEvent($"Fel {ex3.Message:s}");
+                LogController.Instance.AddEvent($"Fel {ex.Message:s}");
             }
             finally
             {

@@ -113,10 +113,10 @@ namespace ArtikelEtikett.Controllers
                 int indexid = 1;
                 // GS1CompanyPrefix must parse as a long. Otherwise the outer catch logs the error
                 // and nothing is loaded.
-                long cp = long.Parse(Globals.Instance.Settings.GS1CompanyPrefix);
+                long companyPrefix = long.Parse(Globals.Instance.Settings.GS1CompanyPrefix);
                 // A model with serial 1 is built only to learn how long a complete code is for
                 // this prefix.
-                SSCCModel sSCCModel = new SSCCModel(cp, 1);
+                SSCCModel sSCCModel = new SSCCModel(companyPrefix, 1);
                 string withoutAIWithControl = sSCCModel.GetWithoutAIWithControl();
                 // A length of 0 turns the length check off, so only empty ids get replaced. For
                 // example, if full codes have 18 characters, a stored 17-character id is given a
@@ -129,15 +129,15 @@ namespace ArtikelEtikett.Controllers
                         helper.Path = Globals.Instance.GetSSCCIDSqliteFile();
                         helper.Open();
 
-                        kollihuvudhelper.SetAsString(0, indexid.ToString());
+                        kollihuvudhelper.SetAsString((int)COLLINR_KH_COLUMNS.DOKTYP, indexid.ToString());
                         isfound = kollihuvudhelper.AdkNavFind(ordernr);
-                        // Walks consecutive records while field 11 equals ordernr. The first
+                        // Walks consecutive records while KOPPL_DOK equals ordernr. The first
                         // record that differs ends the loop through the break below.
                         while (isfound)
                         {
-                            if (ordernr.Equals(kollihuvudhelper.AsString(11)) && isfound)
+                            if (ordernr.Equals(kollihuvudhelper.AsString((int)COLLINR_KH_COLUMNS.KOPPL_DOK)) && isfound)
                             {
-                                string myssccid = kollihuvudhelper.AsString(9);
+                                string myssccid = kollihuvudhelper.AsString((int)COLLINR_KH_COLUMNS.SSCC);
                                 if (string.IsNullOrEmpty(myssccid) || (correctSSCC_length > 0 && myssccid.Length != correctSSCC_length))
                                 {
                                     LogController.Instance.AddEvent($"Skriver kolli identiteter.");
@@ -148,20 +148,19 @@ namespace ArtikelEtikett.Controllers
                                         // GetNextSSCCId changed.
                                         helper.StartTransaction();
                                         long nextssccid = helper.GetNextSSCCId();
-                                        string v = nextssccid.ToString();
-                                        SSCCModel sscc = new SSCCModel(cp, nextssccid);
-                                        v = sscc.GetWithoutAIWithControl();
-                                        kollihuvudhelper.SetAsString(9, v);
+                                        SSCCModel sscc = new SSCCModel(companyPrefix, nextssccid);
+                                        string v = sscc.GetWithoutAIWithControl();
+                                        kollihuvudhelper.SetAsString((int)COLLINR_KH_COLUMNS.SSCC, v);
                                         kollihuvudhelper.UpdateRecord();
                                         helper.CommitTransaction();
                                     }
-                                    catch (Exception ex1)
+                                    catch (Exception ex)
                                     {
                                         helper.RollBack();
-                                        throw new Exception(ex1.Message);
+                                        throw new Exception(ex.Message);
                                     }
                                 }
-                                var h = kollihuvudhelper.LoadRowToTable(kollihuvudtable);
+                                var headrow = kollihuvudhelper.LoadRowToTable(kollihuvudtable);
                                 kollihuvudhelper.LoadChildRowsToTable(kollirader, kollihuvudhelper);
 
                                 // kollirader also holds rows loaded for earlier headers. The
@@ -170,12 +169,12 @@ namespace ArtikelEtikett.Controllers
                                 // 2 give "1234:2".
                                 foreach (DataRow row in kollirader.Rows)
                                 {
-                                    string str3 = Convert.ToString(h[Enum.GetName(typeof(COLLINR_KH_COLUMNS), COLLINR_KH_COLUMNS.KOPPL_DOK)]);
-                                    string str5 = Convert.ToString(row[Enum.GetName(typeof(KOLLIRAD_COLUMNS), KOLLIRAD_COLUMNS.RADNR)]);
+                                    string koppldok = Convert.ToString(headrow[Enum.GetName(typeof(COLLINR_KH_COLUMNS), COLLINR_KH_COLUMNS.KOPPL_DOK)]);
+                                    string radnr = Convert.ToString(row[Enum.GetName(typeof(KOLLIRAD_COLUMNS), KOLLIRAD_COLUMNS.RADNR)]);
                                     if (row["orderheadrowkey"] == DBNull.Value)
                                     {
-                                        row["parentkey"] = str3 ?? "";
-                                        row["orderheadrowkey"] = $"{str3}:{str5}";
+                                        row["parentkey"] = koppldok ?? "";
+                                        row["orderheadrowkey"] = $"{koppldok}:{radnr}";
                                     }
                                 }
 
@@ -186,10 +185,10 @@ namespace ArtikelEtikett.Controllers
                             break;
                         }
                     }
-                    catch (Exception eX)
+                    catch (Exception ex)
                     {
-                        LogController.log.Debug($"Misslyckades att skriva kolli nr: ", eX);
-                        throw eX;
+                        LogController.log.Debug($"Misslyckades att skriva kolli nr: ", ex);
+                        throw ex;
                     }
                     finally { helper.Close(); }
                 }
@@ -259,17 +258,17 @@ namespace ArtikelEtikett.Controllers
         public List<Dict> GetFlatObjects(string ordernr, string filter)
         {
             List<Dict> list = new List<Dict>();
-            DataRow[] array = null;
+            DataRow[] headrows = null;
             try
             {
                 if (filter == string.Empty)
                 {
-                    array = kollihuvudtable.Select();
+                    headrows = kollihuvudtable.Select();
                 }
                 else
                 {
                     string expression = string.Format("kollinr='{0:s}' and {1:s}", ordernr, filter);
-                    array = kollihuvudtable.Select(expression);
+                    headrows = kollihuvudtable.Select(expression);
                 }
             }
             catch (Exception ex)
@@ -277,43 +276,42 @@ namespace ArtikelEtikett.Controllers
                 throw new Exception("Failed to apply filter: " + ex.Message);
             }
 
-            if (array.Length != 0)
+            if (headrows.Length != 0)
             {
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < headrows.Length; i++)
                 {
-                    DataRow dataRow = array[i];
+                    DataRow headrow = headrows[i];
                     // Rows are joined to their header through ChildKey = KOLLINR. A header without
                     // rows produces no record, and each row produces one record that carries all
                     // header columns.
-                    DataRow[] array2 = workdata.Select(string.Format("ChildKey='{0:s}'", dataRow["KOLLINR"]));
-                    if (array2.Length != 0)
+                    DataRow[] rows = workdata.Select(string.Format("ChildKey='{0:s}'", headrow["KOLLINR"]));
+                    if (rows.Length != 0)
                     {
-                        DataRow[] array3 = array2;
-                        foreach (DataRow dataRow2 in array3)
+                        foreach (DataRow row in rows)
                         {
                             Dict dict = new Dict();
                             foreach (DataColumn column in kollihuvudtable.Columns)
                             {
-                                dict.Add("KolliHuvud_" + column.ColumnName, dataRow[column.ColumnName].ToString());
+                                dict.Add("KolliHuvud_" + column.ColumnName, headrow[column.ColumnName].ToString());
                             }
 
                             foreach (DataColumn column2 in workdata.Columns)
                             {
                                 if (column2.ColumnName == "NumLabels")
                                 {
-                                    dict.Add(column2.ColumnName, dataRow2[column2.ColumnName].ToString());
+                                    dict.Add(column2.ColumnName, row[column2.ColumnName].ToString());
                                 }
                                 else if (column2.ColumnName == "LabelIofN")
                                 {
-                                    dict.Add(column2.ColumnName, dataRow2[column2.ColumnName].ToString());
+                                    dict.Add(column2.ColumnName, row[column2.ColumnName].ToString());
                                 }
                                 else if (column2.ColumnName == "SerializedLabels")
                                 {
-                                    dict.Add(column2.ColumnName, dataRow2[column2.ColumnName].ToString());
+                                    dict.Add(column2.ColumnName, row[column2.ColumnName].ToString());
                                 }
                                 else
                                 {
-                                    dict.Add("KolliRader_" + column2.ColumnName, dataRow2[column2.ColumnName].ToString());
+                                    dict.Add("KolliRader_" + column2.ColumnName, row[column2.ColumnName].ToString());
                                 }
                             }
 
@@ -327,11 +325,11 @@ namespace ArtikelEtikett.Controllers
         }
 
         /// <summary>
-        /// Reads column 9 of the header whose KOLLINR equals p. It throws when no header matches.
+        /// Reads the SSCC of the header whose KOLLINR equals kollinr. It throws when no header matches.
         /// </summary>
-        internal string GETSSCCFor(int p)
+        internal string GETSSCCFor(int kollinr)
         {
-            return (string)kollihuvudtable.Select($"KOLLINR = '{p}'")[0][9];
+            return (string)kollihuvudtable.Select($"KOLLINR = '{kollinr}'")[0][(int)COLLINR_KH_COLUMNS.SSCC];
         }
     }
 }
