@@ -127,7 +127,6 @@ namespace ArtikelEtikett {
 		{
 			string filename = GetCommonDataFile(ArtikelEtikett.Defs.SettingsFilename);
 			string dirpath = Path.GetDirectoryName(filename);
-			string articleqytyinfopath = GetCommonDataFile(ArtikelEtikett.Defs.ArticleQtyInfo);
 
             if (!Directory.Exists(dirpath)) {
 				// on first install no need to crash app

@@ -31,8 +31,7 @@ namespace ArtikelEtikett
 
         private void OnNewCommand()
         {
-            MethodInvoker labelBehandling = new MethodInvoker(Updatecount);
-            this.Invoke(labelBehandling);
+            this.Invoke(new MethodInvoker(Updatecount));
         }
 
         public void Updatecount()
@@ -382,7 +381,7 @@ namespace ArtikelEtikett
             {
                 Cursor.Current = Cursors.WaitCursor;
 
-                bool valid = UpdateController.Instance.SearchForUpdate("se.belnolio.artikeletikett", System.Reflection.Assembly.GetExecutingAssembly().Location);
+                bool valid = UpdateController.Instance.SearchForUpdate(Defs.AppID, System.Reflection.Assembly.GetExecutingAssembly().Location);
 
                 ArtikelEtikett.Globals.Instance.Settings.LastWebUpdateCheck = DateTime.Now;
                 ArtikelEtikett.Globals.Instance.Save();
@@ -395,7 +394,7 @@ namespace ArtikelEtikett
 
                     this.TrayIcon.BalloonTipTitle = "Uppdatering tillgänglig";
                     this.TrayIcon.BalloonTipText = "Det finns en ny version, " +
-                                             string.Format("{0}", UpdateController.Instance.FoundVersion) +
+                                             UpdateController.Instance.FoundVersion +
                                              ", tillgänglig." +
                                              "\n\nKlicka här för att hämta den.";
                     this.TrayIcon.BalloonTipIcon = ToolTipIcon.Info;
@@ -422,9 +421,9 @@ namespace ArtikelEtikett
                 this.TrayIcon.BalloonTipClicked -= new EventHandler(AppUpdateBalloonClicked);
 
                 // Get path for downloads
-                string path = UpdateController.Instance.GetWorkFolder("se.belnolio.artikeletikett", true);
+                string path = UpdateController.Instance.GetWorkFolder(Defs.AppID, true);
                 // Download the update
-                UpdateController.Instance.FetchUpdate("se.belnolio.artikeletikett", path);
+                UpdateController.Instance.FetchUpdate(Defs.AppID, path);
 
                 this.TrayIcon.Text = StringTruncateHelper.Truncate(string.Format("{0} - Uppdatering hämtad och kan installeras", "ArtikelEtikett"),
                     63);
@@ -483,9 +482,9 @@ namespace ArtikelEtikett
             try
             {
                 // Get path for downloads
-                string path = UpdateController.Instance.GetWorkFolder("se.belnolio.artikeletikett", true);
+                string path = UpdateController.Instance.GetWorkFolder(Defs.AppID, true);
                 // Download the update
-                UpdateController.Instance.FetchUpdate("se.belnolio.artikeletikett", path);
+                UpdateController.Instance.FetchUpdate(Defs.AppID, path);
 
             }
             catch (Exception ext)

@@ -74,11 +74,11 @@ namespace ArtikelEtikett.Controllers
                                 }
                             }
                         }
-                        catch (Exception ex0)
+                        catch (Exception ex)
                         {
                             // A failure while reading rows is logged, and the order is still added
                             // with the rows read so far.
-                            logger.Error(ex0.Message, ex0);
+                            logger.Error(ex.Message, ex);
                         }
                     }
 
@@ -127,11 +127,11 @@ namespace ArtikelEtikett.Controllers
                     rowsAsProcessed.Add(modelKolli);
                 }
             }
-            catch (Exception exOG0)
+            catch (Exception ex)
             {
                 // An exception here ends the whole run, returning only the orders finished before
                 // it.
-                logger.Error(exOG0.Message, exOG0);
+                logger.Error(ex.Message, ex);
             }
 
             return rowsAsProcessed;

@@ -63,15 +63,15 @@ namespace ArtikelEtikett.Helpers
 
             String[] sokvagar = { Globals.Instance.Settings.ProgramPath, Globals.Instance.Settings.CommonFiles };
 
-            foreach (string videredirigerad2 in sokvagar)
+            foreach (string sokvag in sokvagar)
             {
-                LogController.Instance.AddEvent("Letar i : " + videredirigerad2,
+                LogController.Instance.AddEvent("Letar i : " + sokvag,
                     LogController.EventCode.Visma);
 
-                if (Directory.Exists(videredirigerad2) == true)
+                if (Directory.Exists(sokvag) == true)
                 {
 
-                    strTempAssmbPath = videredirigerad2 + "\\" + dllname + ".dll";
+                    strTempAssmbPath = sokvag + "\\" + dllname + ".dll";
 
                     if (File.Exists(strTempAssmbPath) == true)
                     {
@@ -108,15 +108,15 @@ namespace ArtikelEtikett.Helpers
             resultingAssembly = null;
             String[] sokvagar = { Globals.Instance.Settings.BartenderPath };
 
-            foreach (string videredirigerad2 in sokvagar)
+            foreach (string sokvag in sokvagar)
             {
-                LogController.Instance.AddEvent("Letar i : " + videredirigerad2,
+                LogController.Instance.AddEvent("Letar i : " + sokvag,
                    LogController.EventCode.Visma);
 
-                if (Directory.Exists(videredirigerad2) == true)
+                if (Directory.Exists(sokvag) == true)
                 {
 
-                    strTempAssmbPath = videredirigerad2 + "\\" + dllname + ".dll";
+                    strTempAssmbPath = sokvag + "\\" + dllname + ".dll";
 
                     if (File.Exists(strTempAssmbPath) == true)
                     {

@@ -132,7 +132,7 @@ namespace ArtikelEtikett.Helpers
                     // Parameters are named @p0, @p1 and so on, in the order the dictionary is
                     // enumerated.
                     String name = "@p" + parameters.Count;
-                    vals += String.Format(" {0} = {1},", val.Key.ToString(), name);
+                    vals += String.Format(" {0} = {1},", val.Key, name);
                     parameters.Add(name, val.Value.ToString());
                 }
                 vals = vals.Substring(0, vals.Length - 1);
@@ -176,7 +176,7 @@ namespace ArtikelEtikett.Helpers
             foreach (KeyValuePair<String, String> val in data)
             {
                 String name = "@p" + parameters.Count;
-                columns += String.Format(" {0},", val.Key.ToString());
+                columns += String.Format(" {0},", val.Key);
                 values += String.Format(" {0},", name);
                 parameters.Add(name, val.Value ?? "");
             }

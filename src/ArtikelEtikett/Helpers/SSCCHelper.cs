@@ -208,7 +208,7 @@ namespace ArtikelEtikett.Helpers
                 foreach (KeyValuePair<String, String> val in data)
                 {
                     String name = "@p" + parameters.Count;
-                    vals += String.Format(" {0} = {1},", val.Key.ToString(), name);
+                    vals += String.Format(" {0} = {1},", val.Key, name);
                     parameters.Add(name, val.Value.ToString());
                 }
                 vals = vals.Substring(0, vals.Length - 1);
@@ -238,7 +238,7 @@ namespace ArtikelEtikett.Helpers
             foreach (KeyValuePair<String, String> val in data)
             {
                 String name = "@p" + parameters.Count;
-                columns += String.Format(" {0},", val.Key.ToString());
+                columns += String.Format(" {0},", val.Key);
                 values += String.Format(" {0},", name);
                 parameters.Add(name, val.Value ?? "");
             }

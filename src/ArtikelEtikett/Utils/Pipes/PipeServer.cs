@@ -54,7 +54,7 @@ namespace ArtikelEtikett.Utils.Pipes
                             string temp;
                             // At most 30 lines are kept; further lines are still read and dropped
                             // so the client can finish writing.
-                            string[] commmandlinestringarray = new string[30];
+                            string[] commandlinestringarray = new string[30];
                             int count = 0;
                             // ReadLine returns null only when the client closes its end, so one
                             // connection carries one whole batch of arguments.
@@ -62,7 +62,7 @@ namespace ArtikelEtikett.Utils.Pipes
                             {
                                 if (count < 30)
                                 {
-                                    commmandlinestringarray[count] = temp;
+                                    commandlinestringarray[count] = temp;
                                     count++;
                                 }
                             }
@@ -71,8 +71,8 @@ namespace ArtikelEtikett.Utils.Pipes
                             if (count > 0)
                             {
                                 // Trimming to count stops Parse from seeing unused null entries.
-                                Array.Resize(ref commmandlinestringarray, count);
-                                Helpers.ApplicationCommandLines myApplicationCommandLines = Helpers.ApplicationCommandLines.Parse(commmandlinestringarray);
+                                Array.Resize(ref commandlinestringarray, count);
+                                Helpers.ApplicationCommandLines myApplicationCommandLines = Helpers.ApplicationCommandLines.Parse(commandlinestringarray);
 
                                 if (myApplicationCommandLines != null)
                                 {
