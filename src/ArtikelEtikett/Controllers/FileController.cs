@@ -34,10 +34,10 @@ namespace ArtikelEtikett.Controllers
             foreach (var item in items)
             {
                 List<string> values = new List<string>();
-                foreach (var val in props)
+                foreach (var prop in props)
                 {
 
-                    var value = val.GetValue(item, null);
+                    var value = prop.GetValue(item, null);
                     // Null values become empty fields so that every line keeps the same number of
                     // columns.
                     if (value == null)
@@ -75,10 +75,10 @@ namespace ArtikelEtikett.Controllers
             foreach (var item in items)
             {
                 List<string> values = new List<string>();
-                foreach (var val in props)
+                foreach (var prop in props)
                 {
 
-                    var value = val.GetValue(item, null);
+                    var value = prop.GetValue(item, null);
                     if (value == null)
                     {
                         values.Add("");
@@ -106,17 +106,15 @@ namespace ArtikelEtikett.Controllers
             StringBuilder sb = new StringBuilder();
             var props = items.First().GetType().GetProperties();
 
-            var firstLine = string.Join(Globals.Instance.Settings.FileSeparator, props.Select(w => w.Name));
-
-            sb.AppendLine(firstLine);
+            sb.AppendLine(string.Join(Globals.Instance.Settings.FileSeparator, props.Select(w => w.Name)));
 
             foreach (var item in items)
             {
                 List<string> values = new List<string>();
-                foreach (var val in props)
+                foreach (var prop in props)
                 {
 
-                    var value = val.GetValue(item, null);
+                    var value = prop.GetValue(item, null);
                     if (value == null)
                     {
                         values.Add("");

@@ -110,7 +110,7 @@ namespace ArtikelEtikett.Controllers
                         // A best-before date not in yyyy-MM-dd format is silently left unset.
                         if (DateTime.TryParseExact(kolli.BestBefore, "yyyy-MM-dd", CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out date))
                         {
-                            kolliPh.Best_before = Convert.ToDateTime(date);
+                            kolliPh.Best_before = date;
                         }
 
                     }
@@ -144,8 +144,8 @@ namespace ArtikelEtikett.Controllers
         {
             try
             {
-                List<KolliModel> kvp = GetKollisForOrder(orderno);
-                if (kvp != null && kvp.Count > 0)
+                List<KolliModel> existingKollis = GetKollisForOrder(orderno);
+                if (existingKollis != null && existingKollis.Count > 0)
                 {
                     LogController.Instance.NewMessage("Ta bort kolli i Visma för orderno:" + orderno);
                     DeleteKolliForOrder(orderno);
@@ -180,7 +180,7 @@ namespace ArtikelEtikett.Controllers
         {
             if (model.Count > 0)
             {
-                List<KolliModel> groupedQty = new List<KolliModel>(model
+                return model
                 .GroupBy(x => new { x.ProductNr, x.Quantity, x.BatchNr })
                 .Select(g => new KolliModel
                 {
@@ -194,9 +194,7 @@ namespace ArtikelEtikett.Controllers
                     Print = true,
                     Barcode = g.Select(t => t.Barcode).FirstOrDefault(),
                     NrOfKolli = g.Count()
-                }).ToList());
-
-                return groupedQty;
+                }).ToList();
             }
             return model;
         }

@@ -41,8 +41,7 @@ namespace ArtikelEtikett.Controllers
             using (Prm prm = new Prm())
             {
                 prm.AdkNavFirst();
-                var name = prm.AsString(0);
-                return name;
+                return prm.AsString(0);
             }
 
         }

@@ -60,8 +60,7 @@ namespace ArtikelEtikett.Controllers
                     {
                         // Only the message is kept, so the inner exception's stack is lost; the
                         // outer catch logs this text.
-                        var newErr = new Exception(string.Format("Ett fel uppstod vid etikettutskrift: {0:s}", ex.Message));
-                        throw newErr;
+                        throw new Exception(string.Format("Ett fel uppstod vid etikettutskrift: {0:s}", ex.Message));
                     }
 
                     // attempt cleanup
@@ -86,9 +85,9 @@ namespace ArtikelEtikett.Controllers
                     Cursor.Current = Cursors.Default;
                 }
             }
-            catch (Exception excEL)
+            catch (Exception ex)
             {
-                LogController.Instance.AddEvent(excEL.Message);
+                LogController.Instance.AddEvent(ex.Message);
             }
             finally
             {
@@ -182,21 +181,21 @@ namespace ArtikelEtikett.Controllers
             // Each distinct article is looked up once and the result is shared by all its rows.
             if (articleGrps != null && articleGrps.Count() > 0)
             {
-                using (var orderRd = new Article())
+                using (var articleRd = new Article())
                 {
                     foreach (var key in articleGrps.Keys)
                     {
-                        if (orderRd.AdkNavFind(key, true, true))
+                        if (articleRd.AdkNavFind(key, true, true))
                         {
                             var articleData = new FSItemArticleData()
                             {
-                                Name = orderRd.Name,
-                                Group = orderRd.Group,
-                                Name2 = orderRd.Name_x,
-                                Shortname = orderRd.Short_name,
-                                StockPlace = orderRd.Place_in_stock,
-                                Unit = orderRd.Unit_code,
-                                Barcode = orderRd.Bar_code
+                                Name = articleRd.Name,
+                                Group = articleRd.Group,
+                                Name2 = articleRd.Name_x,
+                                Shortname = articleRd.Short_name,
+                                StockPlace = articleRd.Place_in_stock,
+                                Unit = articleRd.Unit_code,
+                                Barcode = articleRd.Bar_code
                             };
                             foreach (var row in articleGrps[key])
                             {

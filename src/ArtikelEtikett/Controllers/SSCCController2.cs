@@ -104,14 +104,14 @@ namespace ArtikelEtikett.Controllers
         /// Sets items per pallet row by row; each update matches both order number and item id, so
         /// an item not in the given order is left unchanged.
         /// </summary>
-        internal static void UpdateWithInputData(List<SSCCQuantityClass> inputs2)
+        internal static void UpdateWithInputData(List<SSCCQuantityClass> inputs)
         {
             using (SqlConnection con = Globals.Instance.Settings.LogistikConnection.CreateConnection())
             {
                 try
                 {
                     con.Open();
-                    foreach (var cl in inputs2)
+                    foreach (var cl in inputs)
                     {
                         using (SqlCommand command = new SqlCommand("update kolliitems set ItemsPerPallet = @p1 where orderno=@orderno and kolliitems.id = @KolliItemId", con))
                         {
