@@ -81,7 +81,7 @@ namespace BELNOLIO
             {
                 try
                 {
-                    var cnn = new BookConnection(Convert.ToDouble(dr.IsNull(0) ? (object)0 : dr[0]), Convert.ToDouble(dr.IsNull(1) ? (object)0 : dr[1]));
+                    var cnn = new BookConnection(Convert.ToDouble(dr.IsNull(0) ? 0 : dr[0]), Convert.ToDouble(dr.IsNull(1) ? 0 : dr[1]));
                     l.Add(cnn);
                 }
                 catch (Exception x)

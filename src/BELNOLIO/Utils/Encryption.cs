@@ -13,14 +13,14 @@ namespace BELNOLIO.Utils
     /// </summary>
     public class Encryption
     {
-        static string cry = "ENCRYPTION_KEY_PLACEHOLDER";
+        static string defaultPassphrase = "ENCRYPTION_KEY_PLACEHOLDER";
 
         /// <summary>
         /// encrypt messages with the default key
         /// </summary>
         public static string EncryptString(string Message)
         {
-            return EncryptString(Message, cry);
+            return EncryptString(Message, defaultPassphrase);
         }
 
 
@@ -69,15 +69,15 @@ namespace BELNOLIO.Utils
         }
 
 
-        internal static string Cry
+        internal static string DefaultPassphrase
         {
-            get { return cry; }
-            set { cry = value; }
+            get { return defaultPassphrase; }
+            set { defaultPassphrase = value; }
         }
 
         public static string DecryptString(string message)
         {
-            return DecryptString(message, cry);
+            return DecryptString(message, defaultPassphrase);
         }
 
         /// <summary>

@@ -35,9 +35,7 @@ namespace BELNOLIO.WebUpdating
 
         private string GetCommandString(string workfolder, string setupfile)
         {
-            string commandstring = string.Format(" -x -y -d\"{0:s}\" \"{1:s}\"", (workfolder ?? string.Empty).TrimEnd('\\'), setupfile); 
-            
-            return commandstring;
+            return string.Format(" -x -y -d\"{0:s}\" \"{1:s}\"", (workfolder ?? string.Empty).TrimEnd('\\'), setupfile);
         }
 
         static string GetNameFor(InternalFiles file)
@@ -191,13 +189,13 @@ namespace BELNOLIO.WebUpdating
             }
 
             string basepath = Path.Combine(WorkFolder, folder);
-            string[] filez = Directory.GetFiles(probable, "*.*", SearchOption.AllDirectories);
-            for (int i = 0; i < filez.Length; i++)
+            string[] files = Directory.GetFiles(probable, "*.*", SearchOption.AllDirectories);
+            for (int i = 0; i < files.Length; i++)
             {
-                filez[i] = ToRelativePath(basepath, filez[i]);
+                files[i] = ToRelativePath(basepath, files[i]);
             }
 
-            return filez;
+            return files;
         }
 
         /// <summary>

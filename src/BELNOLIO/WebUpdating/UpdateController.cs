@@ -380,9 +380,6 @@ namespace BELNOLIO.WebUpdating
                 String workFolder = GetWorkFolder(appId, true);
                 // skapa arbetsfolder 
 
-                String appDataFolder;
-                appDataFolder = AppDataFolder;
-
                 try
                 {
                     LogController.Instance.NewMessage("Downloading update ...");
@@ -615,9 +612,8 @@ namespace BELNOLIO.WebUpdating
         {
             try
             {
-                String basedir = backupsRoot;
                 String timestamp = DateTime.Now.ToString("yyyyMMdd_HHmmss");
-                String selected = System.IO.Path.Combine(basedir, timestamp);
+                String selected = System.IO.Path.Combine(backupsRoot, timestamp);
 
                 Directory.CreateDirectory(selected);
 
