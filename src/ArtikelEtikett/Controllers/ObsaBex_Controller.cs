@@ -410,11 +410,11 @@ namespace ArtikelEtikett.Controllers
                 listOfDictionaries.Add(dict);
             }
 
-            foreach (var row2 in listOfDictionaries)
+            foreach (var rowValues in listOfDictionaries)
             {
                 var rowNew = dataTableReturn.NewRow();
 
-                foreach (var item in row2)
+                foreach (var item in rowValues)
                 {
                     {
                         rowNew[item.Key] = item.Value;

@@ -372,7 +372,7 @@ namespace ArtikelEtikett.Controllers
         /// <summary>
         /// Hämtar tillgängliga prislistor
         /// </summary>
-        public List<PriceListModel> GetAvailAblePriceLists()
+        public List<PriceListModel> GetAvailablePriceLists()
         {
             LogController.Instance.AddEvent($"Hämtar prislistor");
             AdkHelper adkpricelist = null;

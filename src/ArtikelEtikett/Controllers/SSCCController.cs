@@ -204,9 +204,9 @@ namespace ArtikelEtikett.Controllers
                 DataRow[] filtered = kollirader.Select("Artnr <> ''");
                 if (filtered != null)
                 {
-                    foreach (DataRow row2 in filtered)
+                    foreach (DataRow row in filtered)
                     {
-                        string artnr = (string)row2["Artnr"];
+                        string artnr = (string)row["Artnr"];
                         if (ArticleController.Instance.GetArticleFromCache(artnr) == null)
                         {
                             ArticleController.Instance.GetObject(artnr);
@@ -242,10 +242,10 @@ namespace ArtikelEtikett.Controllers
                 header.Add("KolliHuvud_" + column.ColumnName, string.Empty);
             }
 
-            foreach (DataColumn column2 in workdata.Columns)
+            foreach (DataColumn column in workdata.Columns)
             {
-                bool bare = column2.ColumnName == "NumLabels" || column2.ColumnName == "LabelIofN" || column2.ColumnName == "SerializedLabels";
-                header.Add((bare ? string.Empty : "KolliRader_") + column2.ColumnName, string.Empty);
+                bool bare = column.ColumnName == "NumLabels" || column.ColumnName == "LabelIofN" || column.ColumnName == "SerializedLabels";
+                header.Add((bare ? string.Empty : "KolliRader_") + column.ColumnName, string.Empty);
             }
         }
 
@@ -295,23 +295,23 @@ namespace ArtikelEtikett.Controllers
                                 dict.Add("KolliHuvud_" + column.ColumnName, headrow[column.ColumnName].ToString());
                             }
 
-                            foreach (DataColumn column2 in workdata.Columns)
+                            foreach (DataColumn column in workdata.Columns)
                             {
-                                if (column2.ColumnName == "NumLabels")
+                                if (column.ColumnName == "NumLabels")
                                 {
-                                    dict.Add(column2.ColumnName, row[column2.ColumnName].ToString());
+                                    dict.Add(column.ColumnName, row[column.ColumnName].ToString());
                                 }
-                                else if (column2.ColumnName == "LabelIofN")
+                                else if (column.ColumnName == "LabelIofN")
                                 {
-                                    dict.Add(column2.ColumnName, row[column2.ColumnName].ToString());
+                                    dict.Add(column.ColumnName, row[column.ColumnName].ToString());
                                 }
-                                else if (column2.ColumnName == "SerializedLabels")
+                                else if (column.ColumnName == "SerializedLabels")
                                 {
-                                    dict.Add(column2.ColumnName, row[column2.ColumnName].ToString());
+                                    dict.Add(column.ColumnName, row[column.ColumnName].ToString());
                                 }
                                 else
                                 {
-                                    dict.Add("KolliRader_" + column2.ColumnName, row[column2.ColumnName].ToString());
+                                    dict.Add("KolliRader_" + column.ColumnName, row[column.ColumnName].ToString());
                                 }
                             }
 
