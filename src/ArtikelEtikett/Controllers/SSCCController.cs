@@ -149,8 +149,8 @@ namespace ArtikelEtikett.Controllers
                                         helper.StartTransaction();
                                         long nextssccid = helper.GetNextSSCCId();
                                         SSCCModel sscc = new SSCCModel(companyPrefix, nextssccid);
-                                        string v = sscc.GetWithoutAIWithControl();
-                                        kollihuvudhelper.SetAsString((int)COLLINR_KH_COLUMNS.SSCC, v);
+                                        string ssccid = sscc.GetWithoutAIWithControl();
+                                        kollihuvudhelper.SetAsString((int)COLLINR_KH_COLUMNS.SSCC, ssccid);
                                         kollihuvudhelper.UpdateRecord();
                                         helper.CommitTransaction();
                                     }
